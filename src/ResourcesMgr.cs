@@ -29,7 +29,7 @@ public partial class ResourcesMgr :MonoBehaviour
     /// <summary>
     /// Each call returns a new clone. isCatch is only passed through.
     /// </summary>
-    public GameObject LoadAsset(string path, bool isCatch)
+    public GameObject LoadAsset(string path, bool isCatch = false)
     {
         GameObject go = GameObject.Instantiate(LoadResource<GameObject>(path, isCatch)) as GameObject;
         if (go == null)

@@ -56,6 +56,7 @@ public class UIMainCity_UI : BaseUIForm
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
         MessageCenter.AddMsgListener("UI", upuidata);
+        MessageCenter.AddMsgListener("Libao", p => upuidata(new KeyValuesUpdate("Updatalibao", p.Values)));
     }
     private void OnEnable()
     {
@@ -154,7 +155,8 @@ public class UIMainCity_UI : BaseUIForm
         endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
         endtime = endtime.AddHours(5);
         var xxy = endtime.Subtract(newtiem);
-        int seconds = xxy.Seconds;
+        libao.enabled = true;
+        time.enabled = true;
     }
     private void UpdataAds()
     {

@@ -1,0 +1,131 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Launch, logon screen and play data (J1, J2, J20), through the boot scene the host builds.
+/// </summary>
+public class BootTests
+{
+    static string NewPrefs()
+    {
+        return Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid() + ".prefs");
+    }
+
+    static PlayerData Data { get { return Singleton<Game>.Instance.PlayerData; } }
+
+    [Fact]
+    public void FirstLaunchGetsTheStartingProfileInTheSystemLanguage()
+    {
+        CultureInfo ui = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+        try
+        {
+            Host.Boot(1, NewPrefs());
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = ui;
+        }
+        Assert.Equal(10000, Data.Coins);
+        Assert.Equal(9, Data.Undo);
+        Assert.Equal(1, Data.MaxLevel);
+        Assert.Equal(Enum_Language.fr, Data.Language);
+        Assert.InRange(Data.Libao, 1, 3);
+        Assert.Equal(50, Data.MusicVolume);
+        string screen = Host.Screen();
+        Assert.Contains("UILogon", screen);
+        Assert.Contains("back_01", screen);
+    }
+
+    [Theory]
+    [InlineData(9, true)]
+    [InlineData(7, false)]
+    public void ReturningLaunchRenewsTheGiftOnlyAfterEightHours(int hours, bool renewed)
+    {
+        string prefs = NewPrefs();
+        Host.Boot(1, prefs);
+        Data.Libao = 0;
+        Data.AdsNum = 5;
+        Data.Coins = 1234;
+        Data.MusicVolume = 20;
+        Data.LostLogonTime = DateTime.Now.AddHours(-hours).ToString();
+
+        Host.Boot(1, prefs);
+        Assert.Equal(1234, Data.Coins);
+        Assert.Equal(0.2f, Singleton<Audio>.Instance.MusicVolume, 3);
+        if (renewed)
+        {
+            Assert.InRange(Data.Libao, 1, 3);
+            Assert.Equal(0, Data.AdsNum);
+        }
+        else
+        {
+            Assert.Equal(0, Data.Libao);
+            Assert.Equal(5, Data.AdsNum);
+        }
+    }
+
+    [Fact]
+    public void EnterLoadsTheMapAndLiaoResetsTheProfile()
+    {
+        Host.Boot(1, NewPrefs());
+        Data.Coins = 5;
+        Assert.True(Host.Click("liao"));
+        Assert.Equal(10000, Data.Coins);
+
+        Assert.True(Host.Click("btn_Enter"));
+        Host.Wait(0.1f);
+        string screen = Host.Screen();
+        Assert.Contains("UIMainCity", screen);
+        Assert.Contains("UIMainCity_UI", screen);
+        Assert.DoesNotContain("UILogon", screen);
+    }
+
+    [Fact]
+    public void PlayDataRoundTripsThroughTheResourcesFolder()
+    {
+        Host.Boot(1, NewPrefs());
+        PlayerData before = Data;
+        Tools.SavePlayData(before);
+        Assert.True(File.Exists(Application.dataPath + "/Resources/Config/Player/PlayData.json"));
+        Tools.LoadPlayData();
+        Assert.NotSame(before, Data);
+        Assert.Equal(before.Coins, Data.Coins);
+    }
+
+    [Fact]
+    public void LevelScoresAndStarsArePaddedAndOverwritten()
+    {
+        Host.Boot(1, NewPrefs());
+        PlayerPrefs.DeleteAll();
+        Data.SetLevelScore(3, 700);
+        Assert.Equal("0,0,700", PlayerPrefs.GetString("LevelScore"));
+        Data.SetLevelScore(2, 500);
+        Assert.Equal(500, Data.GetLevelScore(2));
+        Assert.Equal(700, Data.GetLevelScore(3));
+        Assert.Equal(0, Data.GetLevelScore(5));
+        Assert.Equal("0,500,700,0,0", PlayerPrefs.GetString("LevelScore"));
+
+        Data.SetLevelStar(2, 3);
+        Data.SetLevelStar(4, 2);
+        Assert.Equal(3, Data.GetLevelStar(2));
+        Assert.Equal(5, Data.GetLevelSartAll());
+    }
+
+    [Fact]
+    public void IdListsKeepEachIdOnce()
+    {
+        Host.Boot(1, NewPrefs());
+        Assert.Equal(0, Data.GetLevelGoldBoxAll());
+        Data.SetLevelGoldBox(12);
+        Data.SetLevelGoldBox(2);
+        Data.SetLevelGoldBox(12);
+        Assert.Equal(2, Data.GetLevelGoldBoxAll());
+        Assert.True(Data.GetLevelGoldBox(2));
+        Assert.False(Data.GetLevelGoldBox(1));
+        Assert.False(Data.GetLevelAward(12));
+    }
+}
