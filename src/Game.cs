@@ -137,6 +137,8 @@ public class Game : Singleton<Game>
 
         Singleton<Game>.Instance.PlayerData.MusicVolume = 50;
         Singleton<Game>.Instance.PlayerData.SoundVolume = 50;
+        Singleton<Audio>.Instance.SetMusicVolume(Singleton<Game>.Instance.PlayerData.MusicVolume / 100f);
+        Singleton<Audio>.Instance.SetSoundVolume(Singleton<Game>.Instance.PlayerData.SoundVolume / 100f);
 
     }
     /// <summary>
