@@ -33,6 +33,7 @@ public class UILevel : BaseUIForm {
 		});
 		RigisterButtonObjectEvent("btn_Item", p => {
 			UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Item);
+			MessageCenter.SendMessage("UI", new KeyValuesUpdate("ItemShow", 0));
 		});
 		RigisterButtonObjectEvent("btn_LightPower", p => {
 			MessageCenter.SendMessage("LightPower", new KeyValuesUpdate("UseLightPower", 0));
