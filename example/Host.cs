@@ -75,30 +75,52 @@ public static class Host
             foreach (Transform node in canvas.transform)
                 if (node.gameObject.activeSelf && (node.name == "Normal" || node.name == "Fixed" || node.name == "PopUP"))
                     foreach (Transform form in node)
-                        if (form.gameObject.activeSelf) Print(sb, form, 0);
+                        if (form.gameObject.activeSelf && form.GetComponent<BaseUIForm>() != null) Print(sb, form, 0);
         var audio = UnityEngine.Object.FindObjectOfType(typeof(Audio)) as Audio;
         foreach (AudioSource s in audio != null ? audio.GetComponents<AudioSource>() : new AudioSource[0])
             if (s.loop && s.isPlaying) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "music: {0} volume {1:0.00}", s.clip.name, s.volume));
         return sb.ToString();
     }
 
+    // One line an object with what it shows; an image switched off with nothing else on it is not shown, and
+    // a run of siblings that show the same (cards face down, locked levels) is folded into one line.
     static void Print(StringBuilder sb, Transform t, int depth)
     {
         GameObject go = t.gameObject;
-        sb.Append(' ', depth * 2).Append(depth == 0 ? "[" + go.name.Replace("(Clone)", "") + "]" : go.name);
+        var line = new StringBuilder();
         Text text = go.GetComponent<Text>();
-        if (text != null && text.enabled) sb.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
+        if (text != null && text.enabled) line.Append(" \"").Append(text.text.Replace("\n", "\\n")).Append('"');
         Image image = go.GetComponent<Image>();
-        if (image != null && image.enabled && image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+        if (image != null && image.enabled && image.sprite != null) line.Append(" sprite=").Append(image.sprite.name);
         Button button = go.GetComponent<Button>();
-        if (button != null) sb.Append(button.interactable ? " [button]" : " [button off]");
+        if (button != null) line.Append(button.interactable ? " [button]" : " [button off]");
         Toggle toggle = go.GetComponent<Toggle>();
-        if (toggle != null) sb.Append(toggle.isOn ? " [toggle on]" : " [toggle off]");
+        if (toggle != null) line.Append(toggle.isOn ? " [toggle on]" : " [toggle off]");
         Slider slider = go.GetComponent<Slider>();
-        if (slider != null) sb.Append(string.Format(CultureInfo.InvariantCulture, " [slider {0:0.00}]", slider.value));
-        sb.AppendLine();
+        if (slider != null) line.Append(string.Format(CultureInfo.InvariantCulture, " [slider {0:0.00}]", slider.value));
+        if (image != null && !image.enabled && line.Length == 0 && t.childCount == 0) return;
+        sb.Append(' ', depth * 2).Append(depth == 0 ? "[" + go.name.Replace("(Clone)", "") + "]" : go.name).Append(line).AppendLine();
+        string last = null, lastName = null;
+        int alike = 0;
         foreach (Transform child in t)
-            if (child.gameObject.activeSelf) Print(sb, child, depth + 1);
+        {
+            if (!child.gameObject.activeSelf) continue;
+            var c = new StringBuilder();
+            Print(c, child, depth + 1);
+            if (c.Length == 0) continue;
+            string shown = c.ToString().Substring(depth * 2 + 2 + child.name.Length);
+            if (shown == last && shown.Trim().Length > 0) { alike++; lastName = child.name; continue; }
+            Fold(sb, depth + 1, alike, lastName);
+            alike = 0;
+            last = shown;
+            sb.Append(c);
+        }
+        Fold(sb, depth + 1, alike, lastName);
+    }
+
+    static void Fold(StringBuilder sb, int depth, int alike, string lastName)
+    {
+        if (alike > 0) sb.Append(' ', depth * 2).Append("... ").Append(alike).Append(" more alike, to ").Append(lastName).AppendLine();
     }
 
     // One command line: click NAME, slide NAME VALUE, wait SECONDS, screen, quit. False on quit.
