@@ -1,6 +1,7 @@
 using System.Globalization;
 using UnityEngine;
 using Xunit;
+using static Session;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -9,13 +10,6 @@ using Xunit;
 /// </summary>
 public class BootTests
 {
-    static string NewPrefs()
-    {
-        return Path.Combine(Path.GetTempPath(), "boot-" + Guid.NewGuid() + ".prefs");
-    }
-
-    static PlayerData Data { get { return Singleton<Game>.Instance.PlayerData; } }
-
     [Fact]
     public void FirstLaunchGetsTheStartingProfileInTheSystemLanguage()
     {
@@ -73,10 +67,10 @@ public class BootTests
     {
         Host.Boot(1, NewPrefs());
         Data.Coins = 5;
-        Assert.True(Host.Click("liao"));
+        Click("liao");
         Assert.Equal(10000, Data.Coins);
 
-        Assert.True(Host.Click("btn_Enter"));
+        Click("btn_Enter");
         Host.Wait(0.1f);
         string screen = Host.Screen();
         Assert.Contains("UIMainCity", screen);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Session;
 
 /// <summary>
 /// Level extras (J14, J15, J17, J19): items and their buy popup, light power, the gold box and the
@@ -9,22 +10,14 @@ using Xunit;
 /// </summary>
 public class ExtrasTests
 {
-    static PlayerData Data { get { return Singleton<Game>.Instance.PlayerData; } }
-
     /// <summary>Boots a new profile (or the given one), lets setup change it, starts level n.</summary>
     static string Play(int n, Action setup = null, string prefs = null)
     {
-        prefs = prefs ?? Path.Combine(Path.GetTempPath(), "extras-" + Guid.NewGuid() + ".prefs");
-        Host.Boot(1, prefs);
-        Data.Language = Enum_Language.en;
-        Data.MaxLevel = Math.Max(Data.MaxLevel, n);
-        setup?.Invoke();
-        Click("btn_Enter");
-        Host.Wait(0.1f);
-        Click("Level_" + n);
-        Click("btn_Start");
-        Host.Wait(0.2f);
-        return prefs;
+        return StartLevel(n, () =>
+        {
+            Data.MaxLevel = Math.Max(Data.MaxLevel, n);
+            setup?.Invoke();
+        }, prefs);
     }
 
     /// <summary>Marks the one-off tips as seen, and the tutorial of level n if n is not 0.</summary>
@@ -34,23 +27,6 @@ public class ExtrasTests
             Data.SetNewPlayTip(tip);
         if (n != 0)
             Data.SetNewPlayTip(9000 + n);
-    }
-
-    static void Click(string name)
-    {
-        Assert.True(Host.Click(name), name);
-        Host.Wait(0.05f);
-    }
-
-    static Transform Find(string name)
-    {
-        return UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag("TagCanvas"), name);
-    }
-
-    static string Text(string name, string parent = null)
-    {
-        Transform t = parent == null ? Find(name) : UnityHelps.FindTheChild(Find(parent).gameObject, name);
-        return t.GetComponent<Text>().text;
     }
 
     static int TableCards()

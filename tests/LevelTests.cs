@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Session;
 
 /// <summary>
 /// Level play (J12, J13, J16, J18) and the special cards' rules, played through the host on the
@@ -9,39 +10,18 @@ using Xunit;
 /// </summary>
 public class LevelTests
 {
-    static PlayerData Data { get { return Singleton<Game>.Instance.PlayerData; } }
-
     /// <summary>Boots a new profile that has seen the tips, lets setup change it, starts level n.</summary>
     static void Play(int n, Action setup = null)
     {
-        Host.Boot(1, Path.Combine(Path.GetTempPath(), "level-" + Guid.NewGuid() + ".prefs"));
-        Data.Language = Enum_Language.en;
-        Data.MaxLevel = n;
-        for (int tip = 1; tip <= 7; tip++)
-            Data.SetNewPlayTip(tip);
-        Data.SetNewPlayTip(9000 + n);
-        Data.SetLevelAward(n);
-        setup?.Invoke();
-        Click("btn_Enter");
-        Host.Wait(0.1f);
-        Click("Level_" + n);
-        Click("btn_Start");
-        Host.Wait(0.2f);
-    }
-
-    static void Click(string name)
-    {
-        Assert.True(Host.Click(name), name);
-    }
-
-    static Transform Find(string name)
-    {
-        return UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag("TagCanvas"), name);
-    }
-
-    static string Text(string name)
-    {
-        return Find(name).GetComponent<Text>().text;
+        StartLevel(n, () =>
+        {
+            Data.MaxLevel = n;
+            for (int tip = 1; tip <= 7; tip++)
+                Data.SetNewPlayTip(tip);
+            Data.SetNewPlayTip(9000 + n);
+            Data.SetLevelAward(n);
+            setup?.Invoke();
+        });
     }
 
     static string Label(string card)

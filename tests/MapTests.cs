@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Session;
 
 /// <summary>
 /// Map and menus (J3-J11): the map, its popups, settings, achievements, ads, shop and gift bundle,
@@ -8,23 +9,6 @@ using Xunit;
 /// </summary>
 public class MapTests
 {
-    static PlayerData Data { get { return Singleton<Game>.Instance.PlayerData; } }
-
-    /// <summary>Boots a new profile, lets setup change it, then enters the map (scene 2).</summary>
-    static void ToMap(int mode = 1, Action setup = null)
-    {
-        Host.Boot(mode, Path.Combine(Path.GetTempPath(), "map-" + Guid.NewGuid() + ".prefs"));
-        Data.Language = Enum_Language.en;
-        setup?.Invoke();
-        Assert.True(Host.Click("btn_Enter"));
-        Host.Wait(0.1f);
-    }
-
-    static GameObject Find(string name)
-    {
-        return UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag("TagCanvas"), name).gameObject;
-    }
-
     [Fact]
     public void LevelClickPaysItsAwardFirstThenOpensTheStartPopup()
     {
@@ -32,17 +16,17 @@ public class MapTests
         int coins = Data.Coins;
         int marks = Find("AwardList").transform.childCount;
 
-        Assert.True(Host.Click("Level_5"));
+        Click("Level_5");
         Host.Wait(0.1f);
         Assert.True(Data.GetLevelAward(5));
         Assert.Equal(coins + 500, Data.Coins);
         Assert.Equal(marks - 1, Find("AwardList").transform.childCount);
         Assert.Contains("x500", Host.Screen());
 
-        Assert.True(Host.Click("btn_OK"));
+        Click("btn_OK");
         Host.Wait(0.1f);
-        Assert.Equal((coins + 500).ToString(), Find("Coins").GetComponent<Text>().text);
-        Assert.True(Host.Click("Level_5"));
+        Assert.Equal((coins + 500).ToString(), Text("Coins"));
+        Click("Level_5");
         Host.Wait(0.1f);
         Assert.Equal(coins + 500, Data.Coins);
         Assert.Contains("UIMainCity_Selet", Host.Screen());
@@ -54,7 +38,7 @@ public class MapTests
     {
         ToMap();
         Assert.False(Find("Level_2").GetComponent<Button>().interactable);
-        Assert.True(Host.Click("Level_1"));
+        Click("Level_1");
         Host.Wait(0.1f);
         int cards = 0;
         foreach (Transform card in Resources.Load<GameObject>("LevelPrefab/Card_1").transform)
@@ -63,15 +47,15 @@ public class MapTests
             if (id != 350 && id != 351 && id != 800 && id != 801)
                 cards++;
         }
-        Assert.Equal("Level 1", Find("Text_110041").GetComponent<Text>().text);
-        Assert.Equal(cards.ToString(), Find("Text_110041").transform.parent.Find("num").GetComponent<Text>().text);
+        Assert.Equal("Level 1", Text("Text_110041"));
+        Assert.Equal(cards.ToString(), Text("num", "UIMainCity_Selet(Clone)"));
 
-        Assert.True(Host.Click("btn_Closed"));
+        Click("btn_Closed");
         Host.Wait(0.1f);
         Assert.DoesNotContain("UIMainCity_Selet", Host.Screen());
 
-        Assert.True(Host.Click("Level_1"));
-        Assert.True(Host.Click("btn_Start"));
+        Click("Level_1");
+        Click("btn_Start");
         Host.Wait(0.2f);
         Assert.Equal(3, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
         Assert.Contains("UILevel", Host.Screen());
@@ -81,19 +65,19 @@ public class MapTests
     public void SettingsChangeVolumesAtOnceAndReloadTheMapInTheNewLanguage()
     {
         ToMap();
-        Assert.True(Host.Click("btn_Setting"));
+        Click("btn_Setting");
         Host.Wait(0.1f);
         Assert.True(Host.Slide("MusicVolume", 0.2f));
         Host.Wait(0.1f);
         Assert.Equal(0.2f, Singleton<Audio>.Instance.MusicVolume, 3);
-        Assert.True(Host.Click("btn_Closed"));
+        Click("btn_Closed");
         Assert.Equal(0.5f, Singleton<Audio>.Instance.MusicVolume, 3);
 
-        Assert.True(Host.Click("btn_Setting"));
+        Click("btn_Setting");
         Host.Wait(0.1f);
         Assert.True(Host.Slide("MusicVolume", 0.3f));
-        Assert.True(Host.Click("btn_fr"));
-        Assert.True(Host.Click("btn_OK"));
+        Click("btn_fr");
+        Click("btn_OK");
         Host.Wait(0.2f);
         Assert.Equal(30, Data.MusicVolume);
         Assert.Equal(Enum_Language.fr, Data.Language);
@@ -115,18 +99,18 @@ public class MapTests
         });
         Assert.True(Find("hong").GetComponent<Image>().enabled);
         int coins = Data.Coins;
-        Assert.True(Host.Click("btn_Achieve"));
+        Click("btn_Achieve");
         Host.Wait(0.1f);
-        Assert.Equal("12", Find("StarNum").GetComponent<Text>().text);
-        Assert.Equal("10", Find("StarNumTarget").GetComponent<Text>().text);
+        Assert.Equal("12", Text("StarNum"));
+        Assert.Equal("10", Text("StarNumTarget"));
         Assert.False(Find("Goldbtn").GetComponent<Button>().interactable);
 
-        Assert.True(Host.Click("Sartbtn"));
+        Click("Sartbtn");
         Host.Wait(0.1f);
         Assert.Equal(coins + 500, Data.Coins);
         Assert.Equal(1, Data.AchieveStar);
         Assert.Contains("UIMainCity_Award", Host.Screen());
-        Assert.Equal("30", Find("StarNumTarget").GetComponent<Text>().text);
+        Assert.Equal("30", Text("StarNumTarget"));
         Assert.False(Find("Sartbtn").GetComponent<Button>().interactable);
         Assert.False(Find("hong").GetComponent<Image>().enabled);
     }
@@ -137,16 +121,16 @@ public class MapTests
     public void RewardedAdPays500CoinsUpToNineTimes(int mode)
     {
         ToMap(mode, () => Data.AdsNum = 8);
-        Assert.Equal("(1/9)", Find("AdsNum").GetComponent<Text>().text);
+        Assert.Equal("(1/9)", Text("AdsNum"));
         int coins = Data.Coins;
-        Assert.True(Host.Click("btn_ADS"));
+        Click("btn_ADS");
         Host.Wait(0.1f);
         Assert.Equal(coins + 500, Data.Coins);
         Assert.Equal(9, Data.AdsNum);
-        Assert.Equal("(0/9)", Find("AdsNum").GetComponent<Text>().text);
-        Assert.True(Host.Click("btn_OK"));
+        Assert.Equal("(0/9)", Text("AdsNum"));
+        Click("btn_OK");
 
-        Assert.True(Host.Click("btn_ADS"));
+        Click("btn_ADS");
         Host.Wait(0.1f);
         Assert.Equal(coins + 500, Data.Coins);
         Assert.Equal(9, Data.AdsNum);
@@ -157,17 +141,17 @@ public class MapTests
     {
         ToMap(0);
         int coins = Data.Coins;
-        Assert.True(Host.Click("btn_Shop"));
+        Click("btn_Shop");
         Host.Wait(0.1f);
-        Assert.True(Host.Click("btn_Gold01"));
+        Click("btn_Gold01");
         Host.Wait(0.1f);
         Assert.Equal(coins, Data.Coins);
-        Assert.False(Find("Mask").activeSelf);
+        Assert.False(Find("Mask").gameObject.activeSelf);
 
         UnityEngine.Purchasing.StandInStore.Paid = true;
         try
         {
-            Assert.True(Host.Click("btn_Gold02"));
+            Click("btn_Gold02");
             Host.Wait(0.1f);
         }
         finally
@@ -175,7 +159,7 @@ public class MapTests
             UnityEngine.Purchasing.StandInStore.Paid = false;
         }
         Assert.Equal(coins + 12500, Data.Coins);
-        Assert.False(Find("Mask").activeSelf);
+        Assert.False(Find("Mask").gameObject.activeSelf);
         Assert.Contains("x12500", Host.Screen());
     }
 
@@ -184,17 +168,17 @@ public class MapTests
     {
         ToMap(1, () => { Data.MaxLevel = 10; Data.Libao = 2; });
         Assert.True(Find("btn_ShopTime").GetComponent<Image>().enabled);
-        Assert.True(Host.Click("btn_ShopTime"));
+        Click("btn_ShopTime");
         Host.Wait(0.1f);
-        Assert.Equal("35000", Find("Textgolds").GetComponent<Text>().text);
-        Assert.True(Find("btn2").activeSelf);
-        Assert.False(Find("btn1").activeSelf);
+        Assert.Equal("35000", Text("Textgolds"));
+        Assert.True(Find("btn2").gameObject.activeSelf);
+        Assert.False(Find("btn1").gameObject.activeSelf);
         int coins = Data.Coins, undo = Data.Undo, wild = Data.Item_Wild;
 
         UnityEngine.Purchasing.StandInStore.Paid = true;
         try
         {
-            Assert.True(Host.Click("btn2"));
+            Click("btn2");
             Host.Wait(0.1f);
         }
         finally
@@ -205,7 +189,7 @@ public class MapTests
         Assert.Equal(undo + 2, Data.Undo);
         Assert.Equal(wild + 2, Data.Item_Wild);
         Assert.Equal(0, Data.Libao);
-        Assert.True(Host.Click("btn_OK"));
+        Click("btn_OK");
         Host.Wait(0.1f);
         Assert.DoesNotContain("UIShopTime", Host.Screen());
         Assert.False(Find("btn_ShopTime").GetComponent<Image>().enabled);
@@ -237,7 +221,7 @@ public class MapTests
         Host.Wait(2.5f);
         Assert.Equal(Find("Level_4").transform.position, Find("SeletLevel").transform.position);
         Assert.Contains("UIMainCity_Selet", Host.Screen());
-        Assert.Equal("Level 4", Find("Text_110041").GetComponent<Text>().text);
+        Assert.Equal("Level 4", Text("Text_110041"));
         Assert.False(game.NewScore);
     }
 }
