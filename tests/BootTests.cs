@@ -93,33 +93,34 @@ public class BootTests
     [Fact]
     public void LevelScoresAndStarsArePaddedAndOverwritten()
     {
-        Host.Boot(1, NewPrefs());
-        PlayerPrefs.DeleteAll();
-        Data.SetLevelScore(3, 700);
+        PlayerPrefs.FilePath = NewPrefs();
+        PlayerData data = new PlayerData();
+        data.SetLevelScore(3, 700);
         Assert.Equal("0,0,700", PlayerPrefs.GetString("LevelScore"));
-        Data.SetLevelScore(2, 500);
-        Assert.Equal(500, Data.GetLevelScore(2));
-        Assert.Equal(700, Data.GetLevelScore(3));
-        Assert.Equal(0, Data.GetLevelScore(5));
+        data.SetLevelScore(2, 500);
+        Assert.Equal(500, data.GetLevelScore(2));
+        Assert.Equal(700, data.GetLevelScore(3));
+        Assert.Equal(0, data.GetLevelScore(5));
         Assert.Equal("0,500,700,0,0", PlayerPrefs.GetString("LevelScore"));
 
-        Data.SetLevelStar(2, 3);
-        Data.SetLevelStar(4, 2);
-        Assert.Equal(3, Data.GetLevelStar(2));
-        Assert.Equal(5, Data.GetLevelSartAll());
+        data.SetLevelStar(2, 3);
+        data.SetLevelStar(4, 2);
+        Assert.Equal(3, data.GetLevelStar(2));
+        Assert.Equal(5, data.GetLevelSartAll());
     }
 
     [Fact]
     public void IdListsKeepEachIdOnce()
     {
-        Host.Boot(1, NewPrefs());
-        Assert.Equal(0, Data.GetLevelGoldBoxAll());
-        Data.SetLevelGoldBox(12);
-        Data.SetLevelGoldBox(2);
-        Data.SetLevelGoldBox(12);
-        Assert.Equal(2, Data.GetLevelGoldBoxAll());
-        Assert.True(Data.GetLevelGoldBox(2));
-        Assert.False(Data.GetLevelGoldBox(1));
-        Assert.False(Data.GetLevelAward(12));
+        PlayerPrefs.FilePath = NewPrefs();
+        PlayerData data = new PlayerData();
+        Assert.Equal(0, data.GetLevelGoldBoxAll());
+        data.SetLevelGoldBox(12);
+        data.SetLevelGoldBox(2);
+        data.SetLevelGoldBox(12);
+        Assert.Equal(2, data.GetLevelGoldBoxAll());
+        Assert.True(data.GetLevelGoldBox(2));
+        Assert.False(data.GetLevelGoldBox(1));
+        Assert.False(data.GetLevelAward(12));
     }
 }
