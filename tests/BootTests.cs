@@ -31,7 +31,7 @@ public class BootTests
         Assert.Equal(50, Data.MusicVolume);
         string screen = Host.Screen();
         Assert.Contains("UILogon", screen);
-        Assert.Contains("back_01", screen);
+        Assert.Contains("music: back_01 volume 0.50", screen);
     }
 
     [Theory]

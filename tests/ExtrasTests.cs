@@ -49,6 +49,7 @@ public class ExtrasTests
         Play(1, () => SeenTips(1));
         Click("btn_Item");
         Assert.Contains("UILevel_Item", Host.Screen());
+        Assert.Equal("1", Text("count", "btn_Item_2"));
         Click("btn_Item_2");
         Assert.Equal(0, Data.Item_2);
         Assert.DoesNotContain("UILevel_Item", Host.Screen());
