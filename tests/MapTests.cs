@@ -161,6 +161,16 @@ public class MapTests
         Assert.Equal(coins + 12500, Data.Coins);
         Assert.False(Find("Mask").gameObject.activeSelf);
         Assert.Contains("x12500", Host.Screen());
+
+        // The award popup is stacked on the shop: closing it brings the shop back with its mask.
+        Click("btn_OK");
+        string screen = Host.Screen();
+        Assert.DoesNotContain("[UIMainCity_Award]", screen);
+        Assert.Contains("[UIShop]", screen);
+        Assert.True(Find("UIMark").gameObject.activeSelf);
+        Click("btn_Closed");
+        Assert.DoesNotContain("[UIShop]", Host.Screen());
+        Assert.False(Find("UIMark").gameObject.activeSelf);
     }
 
     [Fact]
