@@ -9,6 +9,21 @@ using static Session;
 /// </summary>
 public class MapTests
 {
+    /// <summary>Clicks a buy button while (only) this test makes the store stand-in answer paid.</summary>
+    static void BuyPaid(string button)
+    {
+        UnityEngine.Purchasing.StandInStore.Paid = true;
+        try
+        {
+            Click(button);
+            Host.Wait(0.1f);
+        }
+        finally
+        {
+            UnityEngine.Purchasing.StandInStore.Paid = false;
+        }
+    }
+
     [Fact]
     public void LevelClickPaysItsAwardFirstThenOpensTheStartPopup()
     {
@@ -148,16 +163,7 @@ public class MapTests
         Assert.Equal(coins, Data.Coins);
         Assert.False(Find("Mask").gameObject.activeSelf);
 
-        UnityEngine.Purchasing.StandInStore.Paid = true;
-        try
-        {
-            Click("btn_Gold02");
-            Host.Wait(0.1f);
-        }
-        finally
-        {
-            UnityEngine.Purchasing.StandInStore.Paid = false;
-        }
+        BuyPaid("btn_Gold02");
         Assert.Equal(coins + 12500, Data.Coins);
         Assert.False(Find("Mask").gameObject.activeSelf);
         Assert.Contains("x12500", Host.Screen());
@@ -185,16 +191,7 @@ public class MapTests
         Assert.False(Find("btn1").gameObject.activeSelf);
         int coins = Data.Coins, undo = Data.Undo, wild = Data.Item_Wild;
 
-        UnityEngine.Purchasing.StandInStore.Paid = true;
-        try
-        {
-            Click("btn2");
-            Host.Wait(0.1f);
-        }
-        finally
-        {
-            UnityEngine.Purchasing.StandInStore.Paid = false;
-        }
+        BuyPaid("btn2");
         Assert.Equal(coins + 35000, Data.Coins);
         Assert.Equal(undo + 2, Data.Undo);
         Assert.Equal(wild + 2, Data.Item_Wild);
