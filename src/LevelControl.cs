@@ -93,10 +93,10 @@ public class LevelControl : MonoBehaviour {
                         MessageCenter.SendMessage("UI", new KeyValuesUpdate("CardUnLock",0));  //点击提示
                     }else{
                         AreaToLostCard((int)p.Values);
-                        // 判断是否能打开商店
-                        if (level.List_SeletCards.Count == 0 && level.Dic_AreaCards.Count != 0) {
-                                UIManager.GetInstanes().ShowUIForms("UILevel_Buy");//打开商店                         
-                        }
+                    }
+                    // 判断是否能打开商店
+                    if (level.List_SeletCards.Count == 0 && level.Dic_AreaCards.Count != 0) {
+                            UIManager.GetInstanes().ShowUIForms("UILevel_Buy");//打开商店                         
                     }
                     if (level.Dic_AreaCards.Count==0 && !boxlockEndGame) {
                         GameWin();
@@ -273,6 +273,9 @@ public class LevelControl : MonoBehaviour {
                 if (level.Dic_AreaCards.Count == 0 && !boxlockEndGame) {
                     Debug.Log("难度分="+ level.NanDuScore*2f / (Mathf.Max(level.List_HandCards.Count-6,1)*1f));
                     GameWin();
+                }
+                if (level.List_SeletCards.Count == 0 && level.Dic_AreaCards.Count != 0) {
+                    UIManager.GetInstanes().ShowUIForms("UILevel_Buy");//弹出商店
                 }
             }
         });

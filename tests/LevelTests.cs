@@ -206,6 +206,20 @@ public class LevelTests
     }
 
     [Fact]
+    public void ALockCardPlayThatLeavesNothingWithTheHandEmptyOpensTheBuyPopup()
+    {
+        Play(7); // open 4; the gift is a 5, the rest 6..J
+        for (int id = -2999; Find("Hand_" + id) != null; id++)
+            Click("Hand_" + id);
+        Click("btn_Item");
+        Click("btn_Item_2");
+        Host.Wait(1.5f);
+        Assert.DoesNotContain("UILevel_Buy", Host.Screen());
+        PlayCards(6);
+        Assert.Contains("UILevel_Buy", Host.Screen());
+    }
+
+    [Fact]
     public void KeepersUnlockAfterTheLastEnergyCard()
     {
         Play(12); // open K; the keeper is a Q, the energy cards are 3s
