@@ -23,12 +23,13 @@ public static class Host
         EngineLoop.Frame(0);
     }
 
-    // The topmost active object of that name: Button onClick (if interactable), Toggle on. Then two frames
+    // The topmost active object of that name, if anything of it is drawn: Button onClick (if interactable), Toggle on. Then two frames
     // (no game time), so that a scene it loads has started.
     public static bool Click(string name)
     {
         GameObject go = Find(name);
-        if (go == null) return false;
+        // The engine sends no click to an object whose image is off with nothing drawn beneath it.
+        if (go == null || go.GetComponent<Image>() is { enabled: false } && !go.GetComponentsInChildren<Graphic>().Any(g => g.enabled)) return false;
         Button button = go.GetComponent<Button>();
         if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
         Toggle toggle = go.GetComponent<Toggle>();

@@ -155,8 +155,8 @@ public class UIMainCity_UI : BaseUIForm
         endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
         endtime = endtime.AddHours(5);
         var xxy = endtime.Subtract(newtiem);
-        libao.enabled = true;
-        time.enabled = true;
+        libao.enabled = xxy.TotalSeconds > 0;
+        time.enabled = xxy.TotalSeconds > 0;
     }
     private void UpdataAds()
     {

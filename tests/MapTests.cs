@@ -182,6 +182,10 @@ public class MapTests
     [Fact]
     public void GiftBundleShowsItsContentsAndAPaidOneGrantsItAndEnds()
     {
+        ToMap(1, () => { Data.MaxLevel = 10; Data.Libao = 2; Data.LibaoTime = DateTime.Now.AddHours(-6).ToString(); });
+        Assert.False(Host.Click("btn_ShopTime"));
+        Assert.DoesNotContain("UIShopTime", Host.Screen());
+
         ToMap(1, () => { Data.MaxLevel = 10; Data.Libao = 2; });
         Assert.True(Find("btn_ShopTime").GetComponent<Image>().enabled);
         Click("btn_ShopTime");
