@@ -23,12 +23,12 @@ public static class Host
         EngineLoop.Frame(0);
     }
 
-    // The topmost active object of that name, if anything of it is drawn: Button onClick (if interactable), Toggle on. Then two frames
-    // (no game time), so that a scene it loads has started.
+    // The topmost active object of that name, unless its image is off with nothing drawn beneath it (the
+    // engine sends that no click): Button onClick (if interactable), Toggle on. Then two frames (no game
+    // time), so that a scene it loads has started.
     public static bool Click(string name)
     {
         GameObject go = Find(name);
-        // The engine sends no click to an object whose image is off with nothing drawn beneath it.
         if (go == null || go.GetComponent<Image>() is { enabled: false } && !go.GetComponentsInChildren<Graphic>().Any(g => g.enabled)) return false;
         Button button = go.GetComponent<Button>();
         if (button != null && button.enabled && button.interactable) button.onClick.Invoke();
