@@ -772,8 +772,6 @@ public class LevelControl : MonoBehaviour {
         // Played type 7 cards are counted down. When the last one goes, all type 6 cards are
         // unlocked. This happens only once, because keeperUnLock guards it.
         if((int)level.Dic_AreaCards[p].type ==7){ //巡游牌数量记录
-            AddUodoList(level.Dic_AreaCards[p],p);
-            LostTopNum.Push(p); //使用后表序号记录
             EnergyCardNum --;
             if (EnergyCardNum ==0 && !keeperUnLock) { //管理员牌解锁处理
                 foreach (var v in level.Dic_AreaCards.Values) {

@@ -362,7 +362,7 @@ public class PlayerData
     {
         string d = PlayerPrefs.GetString("LevelScore");
         string[] strs = d.Split(',');
-        if (strs.Length < level)
+        if (string.IsNullOrEmpty(d) || strs.Length < level)
         {
             //没有改数据,创建
             SetLevelScore(level, 0);
@@ -404,7 +404,7 @@ public class PlayerData
     {
         string d = PlayerPrefs.GetString("LevelSart");
         string[] strs = d.Split(',');
-        if (strs.Length < level)
+        if (string.IsNullOrEmpty(d) || strs.Length < level)
         {
             //没有改数据,创建
             SetLevelStar(level, 0);

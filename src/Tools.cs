@@ -61,11 +61,11 @@ public static class Tools
     {
         string data_address = "Config/Data/" + name;
         TextAsset t = null;
-        // This loop keeps calling Resources.Load until it returns an asset, so a missing table
-        // path makes it loop without end.
-        while (t == null)
+        // One load is enough: a missing table stays missing, so it is reported instead of retried.
+        t = Resources.Load<TextAsset>(data_address);
+        if (t == null)
         {
-            t = Resources.Load<TextAsset>(data_address);
+            throw new FileNotFoundException("No table at Resources/" + data_address);
         }
         // Lines are split on '\n' only, so with CRLF line endings the last field of each row keeps
         // a trailing '\r'.

@@ -29,7 +29,12 @@ public class UIMainCity_Award : BaseUIForm
     }
     private void OnEnable()
     {
-        // Clears the previous award's item icons so each reward shows only its own items.
+        // Clears the previous award's item icons so each reward shows only its own items. They are
+        // destroyed at the end of the frame, so they are also detached at once.
+        foreach (Transform icon in itemPlane)
+        {
+            Destroy(icon.gameObject);
+        }
         itemPlane.DetachChildren();
     }
     private void LevelAward(KeyValuesUpdate p)

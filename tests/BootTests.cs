@@ -88,6 +88,11 @@ public class BootTests
         Tools.LoadPlayData();
         Assert.NotSame(before, Data);
         Assert.Equal(before.Coins, Data.Coins);
+
+        // A missing table is reported at once instead of being loaded again without end.
+        Task<Exception> load = Task.Run(() => Record.Exception(() => Tools.GetData("missing")));
+        Assert.True(load.Wait(5000));
+        Assert.IsType<FileNotFoundException>(load.Result);
     }
 
     [Fact]
@@ -95,6 +100,8 @@ public class BootTests
     {
         PlayerPrefs.FilePath = NewPrefs();
         PlayerData data = new PlayerData();
+        Assert.Equal(0, data.GetLevelScore(1));
+        Assert.Equal(0, data.GetLevelStar(1));
         data.SetLevelScore(3, 700);
         Assert.Equal("0,0,700", PlayerPrefs.GetString("LevelScore"));
         data.SetLevelScore(2, 500);

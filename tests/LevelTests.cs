@@ -225,7 +225,16 @@ public class LevelTests
         Play(12); // open K; the keeper is a Q, the energy cards are 3s
         PlayCards(0);
         Assert.NotNull(Find("Card_0"));
-        PlayCards(1, 2, 3, 4);
+        PlayCards(1, 2, 3);
+        // two undos give back the energy card and the card before it
+        for (int i = 0; i < 2; i++)
+        {
+            Click("btn_Undo");
+            Host.Wait(0.1f);
+        }
+        Assert.NotNull(Find("Card_3"));
+        Assert.NotNull(Find("Card_2"));
+        PlayCards(2, 3, 4);
         Assert.Equal("KEEP", Label("Card_0"));
         PlayCards(5);
         Assert.StartsWith("Q", Label("Card_0"));
