@@ -79,7 +79,7 @@ public class BootTests
     }
 
     [Fact]
-    public void PlayDataRoundTripsThroughTheResourcesFolder()
+    public async Task PlayDataRoundTripsThroughTheResourcesFolder()
     {
         Host.Boot(1, NewPrefs());
         PlayerData before = Data;
@@ -91,8 +91,8 @@ public class BootTests
 
         // A missing table is reported at once instead of being loaded again without end.
         Task<Exception> load = Task.Run(() => Record.Exception(() => Tools.GetData("missing")));
-        Assert.True(load.Wait(5000));
-        Assert.IsType<FileNotFoundException>(load.Result);
+        Assert.Same(load, await Task.WhenAny(load, Task.Delay(5000)));
+        Assert.IsType<FileNotFoundException>(await load);
     }
 
     [Fact]
