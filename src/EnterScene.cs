@@ -49,7 +49,7 @@ public class EnterScene : Singleton<EnterScene>
     /// </summary>
     private void iniuipos()
     {
-        GameObject cavars = GameObject.FindGameObjectWithTag("TagCanvas");
+        GameObject cavars = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS);
         Transform sciript_mgr = UnityHelps.FindTheChild(cavars.gameObject, Const.SYS_NODE_Sciript);
         float rectpos_x = sciript_mgr.gameObject.GetComponent<RectTransform>().localPosition.x;
         float pos = sciript_mgr.transform.position.x;

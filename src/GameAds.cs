@@ -79,7 +79,7 @@ public class GameAds : Singleton<GameAds>, IUnityAdsListener
         {
             Game.Instance.PlayerData.SetItem(item.item_id, item.num);
         }
-        UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Award);
         MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", awards));
 
         // The count rises after the award is given. The "Ads" message carries 0 as a value.

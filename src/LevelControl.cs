@@ -96,7 +96,7 @@ public class LevelControl : MonoBehaviour {
                     }
                     // 判断是否能打开商店
                     if (level.List_SeletCards.Count == 0 && level.Dic_AreaCards.Count != 0) {
-                            UIManager.GetInstanes().ShowUIForms("UILevel_Buy");//打开商店                         
+                            UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Buy);//打开商店                         
                     }
                     if (level.Dic_AreaCards.Count==0 && !boxlockEndGame) {
                         GameWin();
@@ -132,7 +132,7 @@ public class LevelControl : MonoBehaviour {
                     }
                     HandToLastCards();
                     if(level.List_SeletCards.Count ==0 && level.Dic_AreaCards.Count !=0){
-                        UIManager.GetInstanes().ShowUIForms("UILevel_Buy");//弹出商店
+                        UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Buy);//弹出商店
                     }
                 }
             }
@@ -155,7 +155,7 @@ public class LevelControl : MonoBehaviour {
                 if(Buynum>Singleton<Game>.Instance.PlayerData.Coins){
                     Debug.Log("消耗不足");
                     if (Game.GameMod !=1) { //非游戏外可跳转商店
-                        UIManager.GetInstanes().ShowUIForms("UIShop");
+                        UIManager.GetInstanes().ShowUIForms(Const.UI_UIShop);
                     }
                 }else{
                     Singleton<Game>.Instance.PlayerData.Coins -=Buynum;
@@ -183,7 +183,7 @@ public class LevelControl : MonoBehaviour {
                     if(level.FreeUndo>0 || Singleton<Game>.Instance.PlayerData.Undo>0){ //扣撤销次数
                         RemeveUndo();
                     }else{  //弹出撤销购买
-                        UIManager.GetInstanes().ShowUIForms("UILevel_Undo_Buy");
+                        UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Undo_Buy);
                         return;
                     }
                     UndoCommon();
@@ -225,7 +225,7 @@ public class LevelControl : MonoBehaviour {
                 if(buynum>Singleton<Game>.Instance.PlayerData.Coins){
                     Debug.Log("消耗不足");
                     if (Game.GameMod !=1) { //非游戏外可跳转商店
-                        UIManager.GetInstanes().ShowUIForms("UIShop");
+                        UIManager.GetInstanes().ShowUIForms(Const.UI_UIShop);
                     }
                 }else{
                     Singleton<Game>.Instance.PlayerData.Coins -=buynum;
@@ -237,9 +237,9 @@ public class LevelControl : MonoBehaviour {
                     );//直接使用
                     MessageCenter.SendMessage("UI", 
                     new KeyValuesUpdate("ConisShow",Singleton<Game>.Instance.PlayerData.Coins)); //金币处理
-                    UIManager.GetInstanes().CloseUIForms("UILevel_Item_Buy");
-                    UIManager.GetInstanes().CloseUIForms("UILevel_Item");
-                    UIManager.GetInstanes().CloseUIForms("UILevel_Buy");
+                    UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Item_Buy);
+                    UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Item);
+                    UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Buy);
                 }
             }//购买撤销
             if(p.Key == "BuyUndo"){
@@ -247,7 +247,7 @@ public class LevelControl : MonoBehaviour {
                 if(BuynumUndo>Singleton<Game>.Instance.PlayerData.Coins){
                     Debug.Log("消耗不足");
                     if (Game.GameMod !=1) { //非游戏外可跳转商店
-                        UIManager.GetInstanes().ShowUIForms("UIShop");
+                        UIManager.GetInstanes().ShowUIForms(Const.UI_UIShop);
                     }
                     return;
                 }else{
@@ -255,7 +255,7 @@ public class LevelControl : MonoBehaviour {
                     MessageCenter.SendMessage("UI", 
                     new KeyValuesUpdate("ConisShow",Singleton<Game>.Instance.PlayerData.Coins));//金币减少
                 }
-                UIManager.GetInstanes().CloseUIForms("UILevel_Undo_Buy");
+                UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Undo_Buy);
                 UndoCommon();
             }
         });
@@ -275,7 +275,7 @@ public class LevelControl : MonoBehaviour {
                     GameWin();
                 }
                 if (level.List_SeletCards.Count == 0 && level.Dic_AreaCards.Count != 0) {
-                    UIManager.GetInstanes().ShowUIForms("UILevel_Buy");//弹出商店
+                    UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Buy);//弹出商店
                 }
             }
         });
@@ -490,7 +490,7 @@ public class LevelControl : MonoBehaviour {
         GameObject gameObject = null;
         int listid = 0;
         List<CardTile> listCardTile = new List<CardTile>();
-        levelpath = "LevelPrefab/Card_"+seletlevel;
+        levelpath = Const.PATH_LevelPath+seletlevel;
         gameObject = ResourcesMgr.GetInstance().LoadAsset(levelpath);
         foreach(Transform t in gameObject.transform){
             CardTile cardTile = new CardTile();
@@ -1246,7 +1246,7 @@ public class LevelControl : MonoBehaviour {
         EffectsAE effectsAE = new EffectsAE();
         Vector3 spownPos;
         Vector3 startPos = new Vector3(0f,400f,0);
-        string path = "Art/AE/CardAE";
+        string path = Const.Effects_AE + "CardAE";
         if (p<0) {
             spownPos.x = 70f;
             spownPos.y = -350f;
@@ -1316,7 +1316,7 @@ public class LevelControl : MonoBehaviour {
         EffectsAE effectsAE = new EffectsAE();
         Vector3 spownPos;
         Vector3 startPos = new Vector3(0f,400f,0);
-        string path = "Art/AE/LpAE"; //点亮LP的特效
+        string path = Const.Effects_AE + "LpAE"; //点亮LP的特效
         spownPos.x = -350; //初始位置不动
         spownPos.y = -350f;
         spownPos.z = 0f;
@@ -1416,7 +1416,7 @@ public class LevelControl : MonoBehaviour {
             _List_award_item.Add(award_item2);
             Singleton<Game>.Instance.PlayerData.SetLevelGoldBox(Singleton<Game>.Instance.SeletLevel);
             Debug.Log("_List_award_item1="+_List_award_item.Count);
-            UIManager.GetInstanes().ShowUIForms("UILevel_Box_Award");
+            UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Box_Award);
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("GoldBox",_List_award_item));
         }else {
             for(int i = 0; i < 4; i ++) {
@@ -1447,7 +1447,7 @@ public class LevelControl : MonoBehaviour {
             Singleton<Game>.Instance.PlayerData.SetItem(award_item2.item_id,award_item2.num);
             _List_award_item.RemoveAt(awardindex); //去除中间项
             _List_award_item.Add(award_item2);
-            UIManager.GetInstanes().ShowUIForms("UILevel_Box_Award");
+            UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Box_Award);
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("GoldBox",_List_award_item));
         }
     }
@@ -1607,7 +1607,7 @@ public class LevelControl : MonoBehaviour {
         UndoLock = false;
         SeletCards();
         if (level.List_HandCards.Count == 0 && level.List_SeletCards.Count == 0) {
-            UIManager.GetInstanes().ShowUIForms("UILevel_Buy");
+            UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Buy);
         }
     }
     /// <summary>
@@ -1741,7 +1741,7 @@ public class LevelControl : MonoBehaviour {
         yield return new WaitForSeconds(time);
     }
         StarLevel();
-        UIManager.GetInstanes().ShowUIForms("UILevel_End");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_End);
         MessageCenter.SendMessage("UI",
         new KeyValuesUpdate("EndWin",((level.Score).ToString()+","+level.Star).ToString()));
         yield return null;

@@ -9,7 +9,7 @@ public static class Tools
 {
     public static List<FileInfo> GetlevelFiles()
     {
-       string[] files=Directory.GetFiles("LevelPrefab/Card_", "*.json");
+       string[] files=Directory.GetFiles(Const.PATH_LevelPath, "*.json");
         List<FileInfo> tempFiles = new List<FileInfo>();
         for (int i=0;i<files.Length;i++)
         {
@@ -29,7 +29,7 @@ public static class Tools
         GameObject obj = null;
         int listid = 0;
         List<CardTile> listData = new List<CardTile>();
-        path ="LevelPrefab/Card_"+ seletlevel;
+        path =Const.PATH_LevelPath+ seletlevel;
         // If the prefab cannot be loaded, obj is null and the loop below throws.
         obj =ResourcesMgr.GetInstance().LoadAsset(path, false);
 
@@ -59,7 +59,7 @@ public static class Tools
 
     public static string[] GetData(string name)
     {
-        string data_address = "Config/Data/" + name;
+        string data_address = Const.PATH_Data + name;
         TextAsset t = null;
         // One load is enough: a missing table stays missing, so it is reported instead of retried.
         t = Resources.Load<TextAsset>(data_address);
@@ -75,14 +75,14 @@ public static class Tools
     {
         // The file is written under Application.dataPath/Resources, the same place LoadPlayData
         // reads from through Resources.Load.
-        string path = Application.dataPath + "/Resources/Config/Player/PlayData.json";
+        string path = Application.dataPath + Const.PATH_SavePlayData;
         string json = JsonUtility.ToJson(playerData);
 
         File.WriteAllText(path, json, Encoding.UTF8);
     }
     public static void LoadPlayData()
     {
-        TextAsset t = Resources.Load<TextAsset>("Config/Player/PlayData");
+        TextAsset t = Resources.Load<TextAsset>(Const.PATH_LoadPlayData);
         PlayerData playerData=PlayerData.GetInstanes();
         // The object from GetInstanes is replaced by the freshly parsed one, so Game.PlayerData
         // ends up holding a new object.

@@ -53,6 +53,6 @@ public class UILevel_Box_Award : BaseUIForm {
 	}
 	IEnumerator waitClosed(float time) {
 		yield return new WaitForSeconds(time);
-		UIManager.GetInstanes ().CloseUIForms ("UILevel_Box_Award");
+		UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Box_Award);
 	}
 }

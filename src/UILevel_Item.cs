@@ -25,7 +25,7 @@ public class UILevel_Item : BaseUIForm {
 			RigisterButtonObjectEvent("btn_Closed",
 			                          delegate(GameObject p){
 				if(!newplayerClosed){
-					UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
+					UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
 				}
 	});
 		RigisterButtonObjectEvent("btn_Item_2",
@@ -33,7 +33,7 @@ public class UILevel_Item : BaseUIForm {
 			// Button order maps to slot index: Item_2 is 0 up to Item_9 at 7 and Item_Wild at 8,
 			// the same index sent to the buy popup and used by UpdataItem.
 			if(Game.Instance.PlayerData.Item_2<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			// Sent after showing the buy popup so its listener positions and prices the chosen
 			// slot.
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 0));
@@ -41,98 +41,98 @@ public class UILevel_Item : BaseUIForm {
 				// Only reached with a positive count; the popups close afterwards so the board is
 				// visible.
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 0));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 		RigisterButtonObjectEvent("btn_Item_3",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_3<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 1));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 1));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");	
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);	
 			} 
 		});
 		RigisterButtonObjectEvent("btn_Item_4",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_4<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 2));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 2));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 		RigisterButtonObjectEvent("btn_Item_5",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_5<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 3));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 3));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 		RigisterButtonObjectEvent("btn_Item_6",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_6<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 4));
 			// Only this slot also advances the item tip, when its count is zero.
 			MessageCenter.SendMessage ("ItemNewPlayerTip", new KeyValuesUpdate ("ItemNewPlayerTip", 0));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 4));
-								UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-								UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+								UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+								UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 								}
 			});
 		RigisterButtonObjectEvent("btn_Item_7",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_7<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 5));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 5));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 		RigisterButtonObjectEvent("btn_Item_8",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_8<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 6));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 6));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 		RigisterButtonObjectEvent("btn_Item_9",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_9<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 7));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 7));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 		RigisterButtonObjectEvent("btn_Item_Wild",
 		                          delegate(GameObject p){
 			if(Game.Instance.PlayerData.Item_Wild<=0){
-				UIManager.GetInstanes ().ShowUIForms ("UILevel_Item_Buy");
+				UIManager.GetInstanes ().ShowUIForms (Const.UI_UILevel_Item_Buy);
 			MessageCenter.SendMessage ("UI", new KeyValuesUpdate ("BuyItem", 8));
 			}else{
 				MessageCenter.SendMessage ("Item", new KeyValuesUpdate ("UseItem", 8));
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
-						UIManager.GetInstanes ().CloseUIForms ("UILevel_Buy");
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
+						UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Buy);
 						}
 			});
 

@@ -21,8 +21,8 @@ public class UILevel_Item_Buy : BaseUIForm {
 		                          delegate(GameObject p){
 			// Closing also closes the item picker, unless the item tip has locked it.
 			if(!newplayerClosed){
-				UIManager.GetInstanes ().CloseUIForms ("UILevel_Item_Buy");
-				UIManager.GetInstanes ().CloseUIForms ("UILevel_Item");
+				UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item_Buy);
+				UIManager.GetInstanes ().CloseUIForms (Const.UI_UILevel_Item);
 				}
 				Game.Instance.Audio.PlaySound("button");
 		});

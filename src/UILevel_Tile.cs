@@ -19,7 +19,7 @@ public class UILevel_Tile : BaseUIForm {
 		CurrentUIType.UIForm_LucencyType = UIFormLucenyType.Lucecy;
 		RigisterButtonObjectEvent("btn_Closed",
 		                          delegate(GameObject p){
-			UIManager.GetInstanes().CloseUIForms("UILevel_Tile");
+			UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Tile);
 		});
 
 		MessageCenter.AddMsgListener("UI",delegate(KeyValuesUpdate p){
@@ -29,12 +29,12 @@ public class UILevel_Tile : BaseUIForm {
 			}
 			// Unlike "NewPlayerTip", this opens the panel itself and enables the close button.
 			if(p.Key=="NewTip"){
-				UIManager.GetInstanes().ShowUIForms("UILevel_Tile");
+				UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_Tile);
 				textTip.text=Tools.BulitText((int)p.Values);
 				btn_Closed.SetActive(true);
 			}
 			if(p.Key=="ClosedNewPlayerTip"){
-				UIManager.GetInstanes().CloseUIForms("UILevel_Tile");
+				UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Tile);
 				
 			}
 			if(p.Key=="NewPlayerTipEF"){

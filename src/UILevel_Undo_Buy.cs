@@ -13,7 +13,7 @@ public class UILevel_Undo_Buy : BaseUIForm {
 		Tools.AllBulitText (gameObject);
 		RigisterButtonObjectEvent("btn_Closed",
 		                          delegate(GameObject p){
-			UIManager.GetInstanes().CloseUIForms("UILevel_Undo_Buy");
+			UIManager.GetInstanes().CloseUIForms(Const.UI_UILevel_Undo_Buy);
 				Game.Instance.Audio.PlaySound("button");
 			
 		});

@@ -41,7 +41,7 @@ public class UIMainCity : BaseUIForm
             }
             else
             {
-                UIManager.GetInstanes().ShowUIForms("UIMainCity_Selet");
+                UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Selet);
             }
             SeletAnim(index);
         });
@@ -200,7 +200,7 @@ public class UIMainCity : BaseUIForm
     private void Awardicon()
     {
         Transform awardlist=null;
-        awardlist = UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag("TagCanvas").transform.gameObject, "AwardList");
+        awardlist = UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS).transform.gameObject, "AwardList");
         foreach (Transform item in awardlist)
         {
             if (item == null)
@@ -234,7 +234,7 @@ public class UIMainCity : BaseUIForm
     private IEnumerator YieldSeletLevel(float time)
     {
         yield return new WaitForSeconds(time);
-        UIManager.GetInstanes().ShowUIForms("UIMainCity_Selet");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Selet);
         SeletLock = false;
         yield return null;
     }
@@ -244,7 +244,7 @@ public class UIMainCity : BaseUIForm
     private IEnumerator YieldLevelAward(int newlevel, float time)
     {
         yield return new WaitForSeconds(time);
-        UIManager.GetInstanes().ShowUIForms("UIMainCity_Selet");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Selet);
         yield return new WaitForSeconds(0.2f);
         AwardLevel(newlevel);
         SeletLock = false;
@@ -266,7 +266,7 @@ public class UIMainCity : BaseUIForm
         {
             Singleton<Game>.Instance.PlayerData.SetItem(item.item_id, item.num);
         }
-        UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Award);
         MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward",awarditem));
     }
 }

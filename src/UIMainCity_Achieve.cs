@@ -16,7 +16,7 @@ public class UIMainCity_Achieve : BaseUIForm
 
         RigisterButtonObjectEvent("btn_Closed", (p) =>
         {
-            UIManager.GetInstanes().CloseUIForms("UIMainCity_Achieve");
+            UIManager.GetInstanes().CloseUIForms(Const.UI_UIMainCity_Achieve);
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
         // The award amount is read back from the displayed text, so UpdataAchieve must run first;
@@ -34,7 +34,7 @@ public class UIMainCity_Achieve : BaseUIForm
                 {
                     Singleton<Game>.Instance.PlayerData.SetItem(item2.item_id, item2.num);
                 }
-                UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
+                UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Award);
                 MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", awarditem));
                 Singleton<Game>.Instance.PlayerData.AchieveStar++;
                 UpdataAchieve();
@@ -55,7 +55,7 @@ public class UIMainCity_Achieve : BaseUIForm
                 {
                     Singleton<Game>.Instance.PlayerData.SetItem(item2.item_id, item2.num);
                 }
-                UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
+                UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Award);
                 MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", awarditem));
                 Singleton<Game>.Instance.PlayerData.AchieveGold++;
                 UpdataAchieve();

@@ -14,7 +14,7 @@ public class UIMainCity_Award : BaseUIForm
         Tools.AllBulitText(gameObject);
         RigisterButtonObjectEvent("btn_OK", (p) =>
         {
-            UIManager.GetInstanes().CloseUIForms("UIMainCity_Award");
+            UIManager.GetInstanes().CloseUIForms(Const.UI_UIMainCity_Award);
             MessageCenter.SendMessage("UI", new KeyValuesUpdate("ConisShow", Singleton<Game>.Instance.PlayerData.Coins));
             // Award icons are rebuilt only after a new level unlock, when the map may have
             // changed.
@@ -22,7 +22,7 @@ public class UIMainCity_Award : BaseUIForm
             {
                 MessageCenter.SendMessage("UI", new KeyValuesUpdate("ShowAwardicon", 0));
             }
-            UIManager.GetInstanes().CloseUIForms("UIShopTime");
+            UIManager.GetInstanes().CloseUIForms(Const.UI_UIShopTime);
             Singleton<Game>.Instance.Audio.PlaySound("gold");
         });
         MessageCenter.AddMsgListener("UI", LevelAward);

@@ -17,7 +17,7 @@ public class UIMainCity_Selet : BaseUIForm
         });
         RigisterButtonObjectEvent("btn_Closed", (p) =>
         {
-            UIManager.GetInstanes().CloseUIForms("UIMainCity_Selet");
+            UIManager.GetInstanes().CloseUIForms(Const.UI_UIMainCity_Selet);
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
     }
@@ -40,7 +40,7 @@ public class UIMainCity_Selet : BaseUIForm
         string levelname = null;
         GameObject map = null;
         int num = 0;
-        levelname = "LevelPrefab/Card_" + seletlevel;
+        levelname = Const.PATH_LevelPath + seletlevel;
         map = ResourcesMgr.GetInstance().LoadAsset(levelname);
         foreach (Transform item in map.transform)
         {

@@ -21,32 +21,32 @@ public class UIMainCity_UI : BaseUIForm
 
         RigisterButtonObjectEvent("btn_Setting", (p) =>
         {
-            UIManager.GetInstanes().ShowUIForms("UISetting");
+            UIManager.GetInstanes().ShowUIForms(Const.UI_UISetting);
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
         RigisterButtonObjectEvent("btn_Shop", (p) =>
         {
             if (Game.GameMod!=1)
             {
-                UIManager.GetInstanes().ShowUIForms("UIShop");
+                UIManager.GetInstanes().ShowUIForms(Const.UI_UIShop);
             }
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
         RigisterButtonObjectEvent("btn_Achieve", (p) =>
         {
-            UIManager.GetInstanes().ShowUIForms("UIMainCity_Achieve");
+            UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Achieve);
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
         RigisterButtonObjectEvent("btn_ShopTime", (p) =>
         {
-            UIManager.GetInstanes().ShowUIForms("UIShopTime");
+            UIManager.GetInstanes().ShowUIForms(Const.UI_UIShopTime);
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });
         RigisterButtonObjectEvent("btn_Conis", (p) =>
         {
             if (Game.GameMod != 1)
             {
-                UIManager.GetInstanes().ShowUIForms("UIShop");
+                UIManager.GetInstanes().ShowUIForms(Const.UI_UIShop);
             }
             Singleton<Game>.Instance.Audio.PlaySound("button");
         });

@@ -40,11 +40,11 @@ public class UIMark :MonoBehaviour
     /// </summary>
     void Awake()
     {
-        _GoCanvasRoot = GameObject.FindGameObjectWithTag("TagCanvas");
+        _GoCanvasRoot = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS);
         // The top panel is the canvas root itself.
         _GoTopPanel = _GoCanvasRoot;
-        _GoMaskPanel = UnityHelps.FindTheChild(_GoCanvasRoot, "UIMark").gameObject;
-        _UICamera = GameObject.FindGameObjectWithTag("TagUICamera").GetComponent<Camera>();
+        _GoMaskPanel = UnityHelps.FindTheChild(_GoCanvasRoot, Const.SYS_NODE_MarkUI).gameObject;
+        _UICamera = GameObject.FindGameObjectWithTag(Const.SYS_TAG_CameraUI).GetComponent<Camera>();
         if (_UICamera != null)
         {
             _UICameralDepth = _UICamera.depth;

@@ -13,7 +13,7 @@ public class UISetting : BaseUIForm
         {
             Game.Instance.Audio.SetMusicVolume(Game.Instance.PlayerData.MusicVolume / 100f);
             Game.Instance.Audio.SetSoundVolume(Game.Instance.PlayerData.SoundVolume / 100f);
-            UIManager.GetInstanes().CloseUIForms("UISetting");
+            UIManager.GetInstanes().CloseUIForms(Const.UI_UISetting);
             Game.Instance.Audio.PlaySound("button");
         });
         RigisterButtonObjectEvent("btn_OK", delegate (GameObject p)
@@ -29,7 +29,7 @@ public class UISetting : BaseUIForm
             }
             else
             {
-                UIManager.GetInstanes().CloseUIForms("UISetting");
+                UIManager.GetInstanes().CloseUIForms(Const.UI_UISetting);
             }
             Game.Instance.Audio.PlaySound("button");
         });

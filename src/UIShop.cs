@@ -15,7 +15,7 @@ public class UIShop : BaseUIForm
         {
             if (Game.GameMod!=1)
             {
-                UIManager.GetInstanes().CloseUIForms("UIShop");
+                UIManager.GetInstanes().CloseUIForms(Const.UI_UIShop);
             }
             Game.Instance.Audio.PlaySound("button");
         });
@@ -71,7 +71,7 @@ public class UIShop : BaseUIForm
             Game.Instance.PlayerData.SetItem(it.item_id, it.num);
 
         }
-        UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Award);
         MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", Aldatas));
     }
 }

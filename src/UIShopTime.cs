@@ -14,7 +14,7 @@ public class UIShopTime : BaseUIForm
         Tools.AllBulitText(gameObject);
         RigisterButtonObjectEvent("btn_Closed", delegate (GameObject p)
         {
-            UIManager.GetInstanes().CloseUIForms("UIShopTime");
+            UIManager.GetInstanes().CloseUIForms(Const.UI_UIShopTime);
             Game.Instance.Audio.PlaySound("button");
         });
     }
@@ -103,7 +103,7 @@ public class UIShopTime : BaseUIForm
             Game.Instance.PlayerData.SetItem(it.item_id, it.num);
 
         }
-        UIManager.GetInstanes().ShowUIForms("UIMainCity_Award");
+        UIManager.GetInstanes().ShowUIForms(Const.UI_UIMainCity_Award);
         MessageCenter.SendMessage("UI", new KeyValuesUpdate("LevelAward", Aldatas));
     }
 }
