@@ -42,7 +42,7 @@ public class LevelControl : MonoBehaviour {
     /// This is twice the diagonal of a 120 by 180 card: 2 * sqrt(120² + 180²) ≈ 2 * 216.3 ≈ 432.7.
     /// Beyond this centre distance RectVsRect returns false without testing edges.
     /// </summary>
-    float Maxdistance = 2 * (float)System.Math.Pow(System.Math.Pow(120, 2) + System.Math.Pow(180,  2),  0.5);
+    float Maxdistance = 2 * (float)System.Math.Pow(System.Math.Pow(Const.int_CardWight, 2) + System.Math.Pow(Const.int_CardHight,  2),  0.5);
     List<int> test_TopCards = new List<int>();
     public Dictionary<int,Card> Ini_AreaCards = new Dictionary<int, Card>();
     private List<Award_item> _List_award_item = new List<Award_item>();
@@ -265,7 +265,7 @@ public class LevelControl : MonoBehaviour {
                 if (UndoLock) {
                     return;
                 }
-                if (level.LightPower <7) { //不够能量
+                if (level.LightPower <Const.int_LightPowerMax) { //不够能量
                     return;
                 }
                 AutoClickCard();//自动点击
@@ -308,9 +308,9 @@ public class LevelControl : MonoBehaviour {
     /// </summary>
     void newPlayerLevel() {//判断是否是新关卡并生成新关卡
         if (Singleton<Game>.Instance.SeletLevel == Singleton<Game>.Instance.PlayerData.MaxLevel &&
-            Singleton<Game>.Instance.StaticData.Data_level.ContainsKey(9000+Singleton<Game>.Instance.SeletLevel)&&
-            !Singleton<Game>.Instance.PlayerData.GetNewPlayTip(Singleton<Game>.Instance.SeletLevel+9000)){
-            SeletLevel = 9000+Singleton<Game>.Instance.SeletLevel;
+            Singleton<Game>.Instance.StaticData.Data_level.ContainsKey(Const.TipLevelNum+Singleton<Game>.Instance.SeletLevel)&&
+            !Singleton<Game>.Instance.PlayerData.GetNewPlayTip(Singleton<Game>.Instance.SeletLevel+Const.TipLevelNum)){
+            SeletLevel = Const.TipLevelNum+Singleton<Game>.Instance.SeletLevel;
         }else{
             SeletLevel = Singleton<Game>.Instance.SeletLevel;
         }   
@@ -446,8 +446,8 @@ public class LevelControl : MonoBehaviour {
                     card1.point = item.Point;
                     card1.color = item.Color;
                     card1.face = 1;
-                    card1.Pos.x = 70f;
-                    card1.Pos.y = -350f;
+                    card1.Pos.x = Const.int_LastHandpos_x;
+                    card1.Pos.y = Const.int_LastHandpos_y;
                     Lis_CardPoint.Remove(item);
                     level.List_LostCards.Add(card1);
                     break;
@@ -461,8 +461,8 @@ public class LevelControl : MonoBehaviour {
                     card2.point = item.Point;
                     card2.color = item.Color;
                     card2.face = 0;
-                    card2.Pos.x = -70f;
-                    card2.Pos.y = -350f;
+                    card2.Pos.x = Const.int_Handpos_x;
+                    card2.Pos.y = Const.int_Handpos_y;
                     Lis_CardPoint.Remove(item);
                     level.List_HandCards.Add(card2);
                     break;
@@ -476,8 +476,8 @@ public class LevelControl : MonoBehaviour {
                     card3.point = item.Point;
                     card3.color = item.Color;
                     card3.face = 0;
-                    card3.Pos.x = -70f;
-                    card3.Pos.y = -350f;
+                    card3.Pos.x = Const.int_Handpos_x;
+                    card3.Pos.y = Const.int_Handpos_y;
                     Lis_CardPoint.Remove(item);
                     level.List_HandCards.Add(card3);
                     break;
@@ -619,13 +619,13 @@ public class LevelControl : MonoBehaviour {
             card.color = Lis_CardPoint[0].Color;
             card.face = 0;
             if (i == 0) {  //首张牌
-                card.Pos.x = -70;
+                card.Pos.x = Const.int_Handpos_x;
             }else{
                 // The hand is fanned over 40 units with integer division. With 21 cards the
                 // divisor is 20, so card 10 sits at -70 - 400/20 = -90 and the last card at -110.
-                card.Pos.x = -70-40*i/(maxAreaCard - AreaNum-2);
+                card.Pos.x = Const.int_Handpos_x-Const.int_HandWight*i/(maxAreaCard - AreaNum-2);
             }
-            card.Pos.y = -350f;
+            card.Pos.y = Const.int_Handpos_y;
             Lis_CardPoint.Remove(Lis_CardPoint[0]);
             level.List_HandCards.Add(card);
         }
@@ -649,8 +649,8 @@ public class LevelControl : MonoBehaviour {
         card.point = Lis_CardPoint[0].Point; // 多余的牌，随便
         card.color = Lis_CardPoint[0].Color;
         card.face = 1;
-        card.Pos.x = 70f;
-        card.Pos.y = -350f;
+        card.Pos.x = Const.int_LastHandpos_x;
+        card.Pos.y = Const.int_LastHandpos_y;
         Lis_CardPoint.Remove(Lis_CardPoint[0]);
         level.List_LostCards.Add(card); 
     }
@@ -977,7 +977,7 @@ public class LevelControl : MonoBehaviour {
             if((int)level.Dic_AreaCards[item].type ==10) {
                 foreach (int item2 in level.List_TopCards) {
                     if((int)level.Dic_AreaCards[item2].type != 10) {
-                        if((level.Dic_AreaCards[item].Pos - level.Dic_AreaCards[item2].Pos).magnitude<=250){
+                        if((level.Dic_AreaCards[item].Pos - level.Dic_AreaCards[item2].Pos).magnitude<=Const.int_SunLockArea){
                             if (!level.List_TopSunLock.Contains(item2)) {
                                 level.List_TopSunLock.Add(item2);
                             }
@@ -1042,8 +1042,8 @@ public class LevelControl : MonoBehaviour {
         if (!LPlock) {
             level.LightPower ++;
         }
-        if (level.LightPower >= 7) {
-            level.LightPower = 7;
+        if (level.LightPower >= Const.int_LightPowerMax) {
+            level.LightPower = Const.int_LightPowerMax;
             if (!Singleton<Game>.Instance.PlayerData.GetNewPlayTip(7)) {
                 NewTip(7,100106,6);
             }
@@ -1092,10 +1092,10 @@ public class LevelControl : MonoBehaviour {
         int handnum = 0;
         foreach (var item in level.List_HandCards) {
             if (level.List_HandCards.Count == 0) {
-                item.Pos.x = -70;
+                item.Pos.x = Const.int_Handpos_x;
             }else {
-            item.Pos.x =  -70-40 * handnum / (level.List_HandCards.Count-1);}
-            item.Pos.y = -350;
+            item.Pos.x =  Const.int_Handpos_x-Const.int_HandWight * handnum / (level.List_HandCards.Count-1);}
+            item.Pos.y = Const.int_Handpos_y;
             handnum++;
         }
     }
@@ -1248,8 +1248,8 @@ public class LevelControl : MonoBehaviour {
         Vector3 startPos = new Vector3(0f,400f,0);
         string path = Const.Effects_AE + "CardAE";
         if (p<0) {
-            spownPos.x = 70f;
-            spownPos.y = -350f;
+            spownPos.x = Const.int_LastHandpos_x;
+            spownPos.y = Const.int_LastHandpos_y;
             spownPos.z = 0f;
         }else {
             spownPos = level.Dic_AreaCards[p].Pos;}
@@ -1317,7 +1317,7 @@ public class LevelControl : MonoBehaviour {
         Vector3 spownPos;
         Vector3 startPos = new Vector3(0f,400f,0);
         string path = Const.Effects_AE + "LpAE"; //点亮LP的特效
-        spownPos.x = -350; //初始位置不动
+        spownPos.x = Const.int_LightPower_x; //初始位置不动
         spownPos.y = -350f;
         spownPos.z = 0f;
         startPos = level.Dic_AreaCards[p].Pos;
@@ -1382,13 +1382,13 @@ public class LevelControl : MonoBehaviour {
             for(int i = 0; i < 8; i ++) {
                 Award_item award_Item = new Award_item();
                 if(i < 4) {
-                    award_Item = Tools.GetAward_item(90000)[0];
+                    award_Item = Tools.GetAward_item(Const.int_BoxAward_S)[0];
                 }
                 if( i >= 4 && i< 7) {
-                    award_Item = Tools.GetAward_item(90001)[0];
+                    award_Item = Tools.GetAward_item(Const.int_BoxAward_M)[0];
                 }
                 if (i == 7) {
-                    award_Item = Tools.GetAward_item(90002)[0];
+                    award_Item = Tools.GetAward_item(Const.int_BoxAward_L)[0];
                 }
                 _List_award_item.Add(award_Item);
             }
@@ -1422,10 +1422,10 @@ public class LevelControl : MonoBehaviour {
             for(int i = 0; i < 4; i ++) {
                 Award_item award_Item = new Award_item();
                 if(i <3 ) {
-                    award_Item = Tools.GetAward_item(90000)[0];
+                    award_Item = Tools.GetAward_item(Const.int_BoxAward_S)[0];
                 }
                 if(i ==3 ) {
-                    award_Item = Tools.GetAward_item(90001)[0];
+                    award_Item = Tools.GetAward_item(Const.int_BoxAward_M)[0];
                 }
                 _List_award_item.Add(award_Item);
             }
@@ -1503,7 +1503,7 @@ public class LevelControl : MonoBehaviour {
     /// best score.
     /// </summary>
     void GameWin() {
-        level.Score += level.List_HandCards.Count*200;
+        level.Score += level.List_HandCards.Count*Const.int_HandScore;
         MessageCenter.SendMessage("UI",new KeyValuesUpdate("EndWin",0));
         if(Singleton<Game>.Instance.SeletLevel == Singleton<Game>.Instance.PlayerData.MaxLevel) {
             if(Singleton<Game>.Instance.PlayerData.MaxLevel<Singleton<Game>.Instance.LastLevel) {
@@ -1599,8 +1599,8 @@ public class LevelControl : MonoBehaviour {
         }
         card.point = index + 2;
         card.face = 1;
-        card.Pos.x = 70f;
-        card.Pos.y = -350f;
+        card.Pos.x = Const.int_LastHandpos_x;
+        card.Pos.y = Const.int_LastHandpos_y;
         level.List_LostCards.Add(card);
         card.CreateCardArea(card,CreatcardNum,Enum_CardShowType.Lost,false,false);
         LightCard();
@@ -1619,7 +1619,7 @@ public class LevelControl : MonoBehaviour {
     bool RectVsRect(Card cardA, Card cardB) { //矩形错切判读
         bool rectvsrect = false;
         float distance = (float)(cardA.Pos-cardB.Pos).magnitude;
-        if (distance < 120f) {
+        if (distance < Const.int_CardWight) {
             return true;
         }
         if (distance < Maxdistance) {

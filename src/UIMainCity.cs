@@ -220,9 +220,9 @@ public class UIMainCity : BaseUIForm
                 int j = key;
                 // Award keys above 9000 map to the same level button, so key 9005 sits on
                 // "Level_5".
-                if (key>9000)
+                if (key>Const.TipLevelNum)
                 {
-                    j = key - 9000;
+                    j = key - Const.TipLevelNum;
                 }
                 string seletname = "Level_" + j;
                 Transform seletlevel = UnityHelps.FindTheChild(this.gameObject, seletname);
