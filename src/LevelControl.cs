@@ -671,8 +671,8 @@ public class LevelControl : MonoBehaviour {
         List<int> listData = new List<int>();
         for (int i =0 ;i < level.List_TopCards.Count; i++) {
             int p = level.List_TopCards[listIndex[i]];
-            bool tipGift = ((int)level.Dic_AreaCards[p].type == 4 || //礼物牌 
-            ((int)level.Dic_AreaCards[p].type == 6 && (int)level.Dic_AreaCards[p].lockCard !=0 )); // 管理员牌
+            bool tipGift = (level.Dic_AreaCards[p].type == 4 || //礼物牌 
+            (level.Dic_AreaCards[p].type == 6 && level.Dic_AreaCards[p].lockCard !=0 )); // 管理员牌
             bool tiplock = level.List_TopSunLock.Contains(p); //巡游牌作用范围
             if (!(tipGift | tiplock)) {
                 listData.Add(p);
@@ -689,11 +689,11 @@ public class LevelControl : MonoBehaviour {
             AddPower(p);
             AddScore();
             LightPowerAe(p);
-            if ((int)level.Dic_AreaCards[p].type ==7) {
+            if (level.Dic_AreaCards[p].type ==7) {
                 EnergyCardNum--;
                 if (EnergyCardNum ==0 && !keeperUnLock) { //管理员牌解锁处理
                     foreach (var v in level.Dic_AreaCards.Values) {
-                        if ((int)v.type == 6) {
+                        if (v.type == 6) {
                             v.lockCard = 0;
                         }
                     }
@@ -702,8 +702,8 @@ public class LevelControl : MonoBehaviour {
                     MessageCenter.SendMessage("UI",new KeyValuesUpdate("KeeperUnLock",0));
                 }
             }
-            if ((int)level.Dic_AreaCards[p].type ==8 || 
-            (int)level.Dic_AreaCards[p].type ==9) {
+            if (level.Dic_AreaCards[p].type ==8 || 
+            level.Dic_AreaCards[p].type ==9) {
                 MessageCenter.SendMessage("Card",new KeyValuesUpdate("BOSSHit",p)); //10 11 BOSS牌处理
             }else {
                 level.Dic_AreaCards.Remove(p);
@@ -771,11 +771,11 @@ public class LevelControl : MonoBehaviour {
         AddScore();
         // Played type 7 cards are counted down. When the last one goes, all type 6 cards are
         // unlocked. This happens only once, because keeperUnLock guards it.
-        if((int)level.Dic_AreaCards[p].type ==7){ //巡游牌数量记录
+        if(level.Dic_AreaCards[p].type ==7){ //巡游牌数量记录
             EnergyCardNum --;
             if (EnergyCardNum ==0 && !keeperUnLock) { //管理员牌解锁处理
                 foreach (var v in level.Dic_AreaCards.Values) {
-                    if ((int)v.type == 6) {
+                    if (v.type == 6) {
                         v.lockCard = 0;
                     }
                 }
@@ -789,8 +789,8 @@ public class LevelControl : MonoBehaviour {
         // wild, which plays normally. If no lost card id is left, a hand card is drawn without an
         // undo record and without resetting the combo. Otherwise the whole undo history is
         // dropped, because a card spent on the card cannot be restored.
-        if(((int)level.Dic_AreaCards[p].type ==8 || (int)level.Dic_AreaCards[p].type ==9) &&
-            (int)level.List_LostCards[level.List_LostCards.Count-1].type !=3) { //BOSS牌处理
+        if((level.Dic_AreaCards[p].type ==8 || level.Dic_AreaCards[p].type ==9) &&
+            level.List_LostCards[level.List_LostCards.Count-1].type !=3) { //BOSS牌处理
                     float[] f = new float[3]{
                         LostTopNum.Peek(),
                         level.Dic_AreaCards[p].Pos.x, level.Dic_AreaCards[p].Pos.y
@@ -840,7 +840,7 @@ public class LevelControl : MonoBehaviour {
    /// </summary>
    void AreaLockCard() { //解锁广播
        foreach (int p in level.Dic_AreaCards.Keys) {
-           if ((int)level.Dic_AreaCards[p].type == 4) { //礼物牌解锁
+           if (level.Dic_AreaCards[p].type == 4) { //礼物牌解锁
                level.Dic_AreaCards[p].type = 1;
                level.Dic_AreaCards[p].lockCard = 0;
                MessageCenter.SendMessage("Card",new KeyValuesUpdate("AreaLockCard",p));
@@ -854,7 +854,7 @@ public class LevelControl : MonoBehaviour {
     }
     void iniEnergyCardNum() {
         foreach (int p in level.Dic_AreaCards.Keys) {
-            if ((int)level.Dic_AreaCards[p].type ==7) {
+            if (level.Dic_AreaCards[p].type ==7) {
                 EnergyCardNum++;
             }
         }
@@ -874,7 +874,7 @@ public class LevelControl : MonoBehaviour {
             int n = level.List_TopCards[i];
             test_TopCards.Add(n);
         }
-        if ((int)level.List_LostCards[level.List_LostCards.Count-1].type == 7) {
+        if (level.List_LostCards[level.List_LostCards.Count-1].type == 7) {
             EnergyCardNum ++;
         }
         KeyValuesUpdate k = new KeyValuesUpdate("LostToArea", level.list_Undo[level.list_Undo.Count-1]);
@@ -974,9 +974,9 @@ public class LevelControl : MonoBehaviour {
     void SunLockCard (){ //锁住牌
         level.List_TopSunLock.Clear();
         foreach (int item in level.List_TopCards) {
-            if((int)level.Dic_AreaCards[item].type ==10) {
+            if(level.Dic_AreaCards[item].type ==10) {
                 foreach (int item2 in level.List_TopCards) {
-                    if((int)level.Dic_AreaCards[item2].type != 10) {
+                    if(level.Dic_AreaCards[item2].type != 10) {
                         if((level.Dic_AreaCards[item].Pos - level.Dic_AreaCards[item2].Pos).magnitude<=Const.int_SunLockArea){
                             if (!level.List_TopSunLock.Contains(item2)) {
                                 level.List_TopSunLock.Add(item2);
@@ -1618,7 +1618,7 @@ public class LevelControl : MonoBehaviour {
     /// </summary>
     bool RectVsRect(Card cardA, Card cardB) { //矩形错切判读
         bool rectvsrect = false;
-        float distance = (float)(cardA.Pos-cardB.Pos).magnitude;
+        float distance = (cardA.Pos-cardB.Pos).magnitude;
         if (distance < Const.int_CardWight) {
             return true;
         }
@@ -1665,10 +1665,10 @@ public class LevelControl : MonoBehaviour {
     /// </summary>
     Vector2 posChenge(Vector2 posParent,Vector2 pos,float angel) {
         Vector2 newPos = new Vector2();
-        double Cos = Mathf.Cos(angel*0.017453292f);
-        double Sin = Mathf.Sin(angel*0.017453292f);
-        newPos.x = (pos.x * (float)Cos - pos.y * (float)Sin + posParent.x);
-        newPos.y = (pos.y * (float)Cos + pos.x * (float)Sin + posParent.y);
+        float Cos = Mathf.Cos(angel*0.017453292f);
+        float Sin = Mathf.Sin(angel*0.017453292f);
+        newPos.x = (pos.x * Cos - pos.y * Sin + posParent.x);
+        newPos.y = (pos.y * Cos + pos.x * Sin + posParent.y);
         return newPos;
     }
     /// <summary>
@@ -1743,7 +1743,7 @@ public class LevelControl : MonoBehaviour {
         StarLevel();
         UIManager.GetInstanes().ShowUIForms(Const.UI_UILevel_End);
         MessageCenter.SendMessage("UI",
-        new KeyValuesUpdate("EndWin",((level.Score).ToString()+","+level.Star).ToString()));
+        new KeyValuesUpdate("EndWin",level.Score+","+level.Star));
         yield return null;
     } 
 }

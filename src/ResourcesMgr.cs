@@ -31,7 +31,7 @@ public partial class ResourcesMgr :MonoBehaviour
     /// </summary>
     public GameObject LoadAsset(string path, bool isCatch = false)
     {
-        GameObject go = GameObject.Instantiate(LoadResource<GameObject>(path, isCatch)) as GameObject;
+        GameObject go = GameObject.Instantiate(LoadResource<GameObject>(path, isCatch));
         if (go == null)
         {
             Debug.LogError(this.GetType() + "/LoadAsset()/克隆资源不成功，请检查。 path=" + path);

@@ -28,7 +28,7 @@ public class UIMainCity_Achieve : BaseUIForm
                 List<Award_item> awarditem = new List<Award_item>();
                 Award_item item = new Award_item();
                 item.item_id = 1;
-                item.num = int.Parse(StarNumAward.text.ToString());
+                item.num = int.Parse(StarNumAward.text);
                 awarditem.Add(item);
                 foreach (Award_item item2 in awarditem)
                 {
@@ -49,7 +49,7 @@ public class UIMainCity_Achieve : BaseUIForm
                 List<Award_item> awarditem = new List<Award_item>();
                 Award_item item = new Award_item();
                 item.item_id = 1;
-                item.num = int.Parse(GoldNumAward.text.ToString());
+                item.num = int.Parse(GoldNumAward.text);
                 awarditem.Add(item);
                 foreach (Award_item item2 in awarditem)
                 {
