@@ -107,15 +107,12 @@ public class Game : Singleton<Game>
 
         PlayerPrefs.DeleteAll();
         SeletLevel = 1;
-        DateTime newdate_1 = DateTime.Now;
-        DateTime newdate_2 = DateTime.Now;
-        DateTime newdate_3 = DateTime.Now;
         // Times are written with ToString in the current culture. daytime reads them back the same
         // way, so both sides depend on the same culture settings.
-        PlayerData.LostLogonTime = newdate_1.ToString();
-        PlayerData.FirstLogonTime = newdate_2.ToString();
+        PlayerData.LostLogonTime = DateTime.Now.ToString();
+        PlayerData.FirstLogonTime = DateTime.Now.ToString();
         PlayerData.Libao = UnityEngine.Random.Range(1, 4);
-        PlayerData.LibaoTime = newdate_3.ToString();
+        PlayerData.LibaoTime = DateTime.Now.ToString();
         PlayerData.AdsNum = 0;
         PlayerData.Coins = 10000;
         PlayerData.Undo = 9;

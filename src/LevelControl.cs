@@ -434,8 +434,7 @@ public class LevelControl : MonoBehaviour {
     /// hand.
     /// </summary>
     void iniLostCardHardCard() { //初始中必出牌
-        leveldata _leveldata = new leveldata();
-        _leveldata = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel];//映射能点击的牌
+        leveldata _leveldata = Singleton<Game>.Instance.StaticData.Data_level[SeletLevel];//映射能点击的牌
         if (_leveldata.level_Tile == 0) {//选牌提示关
             Tile = false;
         }
@@ -486,13 +485,11 @@ public class LevelControl : MonoBehaviour {
         }
     }
     List<CardTile> FileLevel(int seletlevel) { //读区域牌组预制体
-        string levelpath = null;
-        GameObject gameObject = null;
         int listid = 0;
         List<CardTile> listCardTile = new List<CardTile>();
-        levelpath = Const.PATH_LevelPath+seletlevel;
-        gameObject = ResourcesMgr.GetInstance().LoadAsset(levelpath);
-        foreach(Transform t in gameObject.transform){
+        string levelpath = Const.PATH_LevelPath+seletlevel;
+        GameObject obj = ResourcesMgr.GetInstance().LoadAsset(levelpath);
+        foreach(Transform t in obj.transform){
             CardTile cardTile = new CardTile();
             cardTile.listid = listid++;
             cardTile.Pos = t.GetComponent<RectTransform>().localPosition;
@@ -500,8 +497,8 @@ public class LevelControl : MonoBehaviour {
             cardTile.id = int.Parse(t.name.Split('_')[1]);
             listCardTile.Add(cardTile);
         }
-        gameObject.SetActive(false);
-        UnityEngine.Object.Destroy(gameObject);
+        obj.SetActive(false);
+        UnityEngine.Object.Destroy(obj);
         return listCardTile;
     }
 
@@ -666,8 +663,7 @@ public class LevelControl : MonoBehaviour {
         RemoveUodoList(true);
         level.LightPower = 0;
         MessageCenter.SendMessage("UI",new KeyValuesUpdate("LightPowerScore",0));
-        List<int> listIndex = new List<int>();
-        listIndex = Tools.RandListInt(level.List_TopCards.Count);
+        List<int> listIndex = Tools.RandListInt(level.List_TopCards.Count);
         List<int> listData = new List<int>();
         for (int i =0 ;i < level.List_TopCards.Count; i++) {
             int p = level.List_TopCards[listIndex[i]];
@@ -745,8 +741,7 @@ public class LevelControl : MonoBehaviour {
     bool LostVsAreaCard(Card lostCard, Card AreaCard,int Arealistid) { //匹配牌
         bool LVA = false;
         bool falldown = false;
-        bool locksun = false;
-        locksun = level.List_TopSunLock.Contains(Arealistid); //巡游牌锁
+        bool locksun = level.List_TopSunLock.Contains(Arealistid); //巡游牌锁
         if (AreaCard.type == 9) { //万能牌
             falldown = AreaCard.color == lostCard.color || lostCard.color == 5;
         }else{
@@ -1409,8 +1404,7 @@ public class LevelControl : MonoBehaviour {
                 awardbigbox =6;
             }
             Debug.Log("awardindex="+awardindex+"seed="+level);
-            Award_item award_item2 = new Award_item();
-            award_item2 = _List_award_item[awardindex];
+            Award_item award_item2 = _List_award_item[awardindex];
             Singleton<Game>.Instance.PlayerData.SetItem(award_item2.item_id,award_item2.num);
             _List_award_item.RemoveAt(awardindex); //去除中间项
             _List_award_item.Add(award_item2);
@@ -1442,8 +1436,7 @@ public class LevelControl : MonoBehaviour {
                 awardbigbox =2;
             }
             Debug.Log("awardindex="+awardindex);
-            Award_item award_item2 = new Award_item();
-            award_item2 = _List_award_item[awardindex];
+            Award_item award_item2 = _List_award_item[awardindex];
             Singleton<Game>.Instance.PlayerData.SetItem(award_item2.item_id,award_item2.num);
             _List_award_item.RemoveAt(awardindex); //去除中间项
             _List_award_item.Add(award_item2);

@@ -289,38 +289,31 @@ public class PlayerData
 
     public void SetNewPlayTip(int id)
     {
-        string data = "NewPlayTip";
-        SetStringData(data, id);
+        SetStringData("NewPlayTip", id);
     }
     public bool GetNewPlayTip(int id)
     {
-        string data = "NewPlayTip";
-        return GetStringData(data, id);
+        return GetStringData("NewPlayTip", id);
     }
     public void SetLevelAward(int id)
     {
-        string data = "LevelAward";
-        SetStringData(data, id);
+        SetStringData("LevelAward", id);
     }
     public bool GetLevelAward(int id)
     {
-        string data = "LevelAward";
-        return GetStringData(data, id);
+        return GetStringData("LevelAward", id);
     }
     public void SetLevelGoldBox(int id)
     {
-        string data = "LevelGoldBox";
-        SetStringData(data, id);
+        SetStringData("LevelGoldBox", id);
     }
     public bool GetLevelGoldBox(int id)
     {
-        string data = "LevelGoldBox";
-        return GetStringData(data, id);
+        return GetStringData("LevelGoldBox", id);
     }
     public int GetLevelGoldBoxAll()
     {
-        string data = "LevelGoldBox";
-        string d = PlayerPrefs.GetString(data);
+        string d = PlayerPrefs.GetString("LevelGoldBox");
         string[] strs = d.Split(',');
         if (strs[0] == "")
         {
@@ -486,23 +479,21 @@ public class PlayerData
     }
     bool GetStringData(string dataname, int id)
     {
-        bool islean = false;
-
         string data1 = PlayerPrefs.GetString(dataname);
         if (string.IsNullOrEmpty(data1))
         {
-            return islean;
+            return false;
         }
         else
         {
             string[] data = data1.Split(',');
             if (data.Contains(id.ToString()) == true)
             {
-                return islean = true;
+                return true;
             }
             else
             {
-                return islean;
+                return false;
             }
         }
 

@@ -25,13 +25,11 @@ public static class Tools
     /// </summary>
     public static List<CardTile> FileLevel(int seletlevel)
     {
-        string path = null;
-        GameObject obj = null;
         int listid = 0;
         List<CardTile> listData = new List<CardTile>();
-        path =Const.PATH_LevelPath+ seletlevel;
+        string path =Const.PATH_LevelPath+ seletlevel;
         // If the prefab cannot be loaded, obj is null and the loop below throws.
-        obj =ResourcesMgr.GetInstance().LoadAsset(path, false);
+        GameObject obj =ResourcesMgr.GetInstance().LoadAsset(path, false);
 
         foreach (Transform child in obj.transform)
         {
@@ -60,9 +58,8 @@ public static class Tools
     public static string[] GetData(string name)
     {
         string data_address = Const.PATH_Data + name;
-        TextAsset t = null;
         // One load is enough: a missing table stays missing, so it is reported instead of retried.
-        t = Resources.Load<TextAsset>(data_address);
+        TextAsset t = Resources.Load<TextAsset>(data_address);
         if (t == null)
         {
             throw new FileNotFoundException("No table at Resources/" + data_address);

@@ -199,8 +199,7 @@ public class UIMainCity : BaseUIForm
     /// </summary>
     private void Awardicon()
     {
-        Transform awardlist=null;
-        awardlist = UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS).transform.gameObject, "AwardList");
+        Transform awardlist = UnityHelps.FindTheChild(GameObject.FindGameObjectWithTag(Const.SYS_TAG_CANVAS), "AwardList");
         foreach (Transform item in awardlist)
         {
             if (item == null)
@@ -258,8 +257,7 @@ public class UIMainCity : BaseUIForm
     private void AwardLevel(int level)
     {
         int awardid = Singleton<Game>.Instance.StaticData.Data_Award[Singleton<Game>.Instance.StaticData.Data_level[level].level_Award].id;
-        List<Award_item> awarditem = new List<Award_item>();
-        awarditem = Tools.GetAward_item(awardid);
+        List<Award_item> awarditem = Tools.GetAward_item(awardid);
         Singleton<Game>.Instance.PlayerData.SetLevelAward(level);
 
         foreach (Award_item item in awarditem)

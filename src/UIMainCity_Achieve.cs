@@ -75,8 +75,6 @@ public class UIMainCity_Achieve : BaseUIForm
     /// </summary>
     private void UpdataAchieve()
     {
-        Achievedata goldata = new Achievedata();
-        Achievedata stardata = new Achievedata();
         int g = Singleton<Game>.Instance.PlayerData.AchieveGold;
         int s = Singleton<Game>.Instance.PlayerData.AchieveStar;
         // The "level" field of rows 1001 and 1 sets the tier caps; above a cap the texts and
@@ -85,7 +83,7 @@ public class UIMainCity_Achieve : BaseUIForm
         int goldmax = Singleton<Game>.Instance.StaticData.Data_Achieve[1].level;
         if (g <= starmax)
         {
-            goldata = Singleton<Game>.Instance.StaticData.Data_Achieve[g + 1001];
+            Achievedata goldata = Singleton<Game>.Instance.StaticData.Data_Achieve[g + 1001];
             GoldNum.text = Singleton<Game>.Instance.PlayerData.GetLevelGoldBoxAll().ToString();
             GoldNumTarget.text = goldata.target.ToString();
             GoldNumAward.text = goldata.num.ToString();
@@ -102,7 +100,7 @@ public class UIMainCity_Achieve : BaseUIForm
         }
         if(s<=goldmax)
         {
-            stardata = Singleton<Game>.Instance.StaticData.Data_Achieve[s + 1];
+            Achievedata stardata = Singleton<Game>.Instance.StaticData.Data_Achieve[s + 1];
             StarNum.text = Singleton<Game>.Instance.PlayerData.GetLevelSartAll().ToString();
             StarNumTarget.text = stardata.target.ToString();
             StarNumAward.text = stardata.num.ToString();

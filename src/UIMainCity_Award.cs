@@ -41,10 +41,9 @@ public class UIMainCity_Award : BaseUIForm
     {
         if (p.Key == "LevelAward")
         {
-            List<Award_item> awarditem = new List<Award_item>();
             // The payload has to be a List<Award_item>; any other type gives null and the loop
             // throws.
-            awarditem = p.Values as List<Award_item>;
+            List<Award_item> awarditem = p.Values as List<Award_item>;
             foreach (Award_item item in awarditem)
             {
                 item.ShowItem(item, itemPlane);

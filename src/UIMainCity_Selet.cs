@@ -37,11 +37,9 @@ public class UIMainCity_Selet : BaseUIForm
     /// </summary>
     static string FileLevel(int seletlevel)
     {
-        string levelname = null;
-        GameObject map = null;
         int num = 0;
-        levelname = Const.PATH_LevelPath + seletlevel;
-        map = ResourcesMgr.GetInstance().LoadAsset(levelname);
+        string levelname = Const.PATH_LevelPath + seletlevel;
+        GameObject map = ResourcesMgr.GetInstance().LoadAsset(levelname);
         foreach (Transform item in map.transform)
         {
             int rnameid = int.Parse(item.name.Split('_')[1]);

@@ -82,12 +82,11 @@ public class UIMainCity_UI : BaseUIForm
     {
         // The bundle timer ends 5 hours after LibaoTime and shows only hours, minutes and seconds,
         // with no zero padding; past the end the parts go negative.
-        DateTime endtime = new DateTime();
         DateTime newtiem = DateTime.Now;
-        endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
+        DateTime endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
         endtime = endtime.AddHours(5);
-        var xxy = endtime.Subtract(newtiem);
-        time.text = xxy.Hours + ":" + xxy.Minutes + ":" + xxy.Seconds;
+        TimeSpan left = endtime.Subtract(newtiem);
+        time.text = left.Hours + ":" + left.Minutes + ":" + left.Seconds;
     }
     private void upuidata(KeyValuesUpdate p)
     {
@@ -118,12 +117,10 @@ public class UIMainCity_UI : BaseUIForm
     private void UpdataHong()
     {
         hong.enabled = false;
-        Achievedata goldata = new Achievedata();
-        Achievedata stardata = new Achievedata();
         int g = Singleton<Game>.Instance.PlayerData.AchieveGold;
         int s = Singleton<Game>.Instance.PlayerData.AchieveStar;
-        goldata = Singleton<Game>.Instance.StaticData.Data_Achieve[g + 1001];
-        stardata = Singleton<Game>.Instance.StaticData.Data_Achieve[s + 1];
+        Achievedata goldata = Singleton<Game>.Instance.StaticData.Data_Achieve[g + 1001];
+        Achievedata stardata = Singleton<Game>.Instance.StaticData.Data_Achieve[s + 1];
         if (Singleton<Game>.Instance.PlayerData.GetLevelSartAll() >= stardata.target)
         {
             hong.enabled = true;
@@ -150,13 +147,12 @@ public class UIMainCity_UI : BaseUIForm
                 return;
             }
         }
-        DateTime endtime = new DateTime();
         DateTime newtiem = DateTime.Now;
-        endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
+        DateTime endtime = Convert.ToDateTime(Singleton<Game>.Instance.PlayerData.LibaoTime);
         endtime = endtime.AddHours(5);
-        var xxy = endtime.Subtract(newtiem);
-        libao.enabled = xxy.TotalSeconds > 0;
-        time.enabled = xxy.TotalSeconds > 0;
+        TimeSpan left = endtime.Subtract(newtiem);
+        libao.enabled = left.TotalSeconds > 0;
+        time.enabled = left.TotalSeconds > 0;
     }
     private void UpdataAds()
     {

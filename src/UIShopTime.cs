@@ -95,8 +95,7 @@ public class UIShopTime : BaseUIForm
 
     void AwardGold(int id)
     {
-        List<Award_item> Aldatas = new List<Award_item>();
-        Aldatas = Tools.GetAward_item(50000+ id);
+        List<Award_item> Aldatas = Tools.GetAward_item(50000+ id);
 
         foreach (var it in Aldatas)
         {

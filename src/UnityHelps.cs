@@ -13,8 +13,7 @@ public class UnityHelps : MonoBehaviour
     /// <returns></returns>
     public static Transform FindTheChild(GameObject goParent, string chiildName)
     {
-        Transform searchTrans = null;
-        searchTrans = goParent.transform.Find(chiildName);
+        Transform searchTrans = goParent.transform.Find(chiildName);
         if (null == searchTrans)
         {
             foreach (Transform trans in goParent.transform)
@@ -41,8 +40,7 @@ public class UnityHelps : MonoBehaviour
     /// <returns></returns>
     public static T GetTheChildScripts<T>(GameObject goParent, string ChildName)
     {
-        Transform searchTrans = null;
-        searchTrans = FindTheChild(goParent, ChildName);
+        Transform searchTrans = FindTheChild(goParent, ChildName);
         if (null != searchTrans)
         {
             return searchTrans.gameObject.GetComponent<T>();
@@ -64,8 +62,7 @@ public class UnityHelps : MonoBehaviour
     /// <returns></returns>
     public static T AddChildComponent<T>(GameObject goParent, string childName) where T : Component
     {
-        Transform searchTrans = null;
-        searchTrans = FindTheChild(goParent, childName);
+        Transform searchTrans = FindTheChild(goParent, childName);
         if (null != searchTrans)
         {
             T[] component = searchTrans.GetComponents<T>();
