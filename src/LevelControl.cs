@@ -43,7 +43,7 @@ public class LevelControl : MonoBehaviour {
     /// Beyond this centre distance RectVsRect returns false without testing edges.
     /// </summary>
     float Maxdistance = 2 * (float)System.Math.Pow(System.Math.Pow(Const.int_CardWight, 2) + System.Math.Pow(Const.int_CardHight,  2),  0.5);
-    List<int> test_TopCards = new List<int>();
+    List<int> last_TopCards = new List<int>();
     public Dictionary<int,Card> Ini_AreaCards = new Dictionary<int, Card>();
     private List<Award_item> _List_award_item = new List<Award_item>();
     private List<CardPoint> Lis_CardPoint = new List<CardPoint>();
@@ -861,13 +861,13 @@ public class LevelControl : MonoBehaviour {
     /// overlap order is unchanged.
     /// </summary>
     void LastToAreaCards(int p) {//还原由使用过的牌组上一张
-        test_TopCards.Clear();
+        last_TopCards.Clear();
         for(int i = 0 ; i< level.List_TopCards.Count; i ++) {
             if (level.List_TopCards.Count ==0) {
                 return;
             }
             int n = level.List_TopCards[i];
-            test_TopCards.Add(n);
+            last_TopCards.Add(n);
         }
         if (level.List_LostCards[level.List_LostCards.Count-1].type == 7) {
             EnergyCardNum ++;
@@ -881,12 +881,12 @@ public class LevelControl : MonoBehaviour {
     }
 
      void LastToAreaLock(){
-       for (int i = 0; i < test_TopCards.Count; i++) { //锁住牌处理添加管理员牌的判断
-        Debug.Log(test_TopCards[i]);
+       for (int i = 0; i < last_TopCards.Count; i++) { //锁住牌处理添加管理员牌的判断
+        Debug.Log(last_TopCards[i]);
            // Ini_AreaCards holds each card's starting face. Only cards that began face down are
            // turned back over, so cards dealt face up stay up.
-           if (!level.List_TopCards.Contains(test_TopCards[i]) && Ini_AreaCards[test_TopCards[i]].face == 0) {
-               KeyValuesUpdate k = new KeyValuesUpdate("FaceToZero",test_TopCards[i]);
+           if (!level.List_TopCards.Contains(last_TopCards[i]) && Ini_AreaCards[last_TopCards[i]].face == 0) {
+               KeyValuesUpdate k = new KeyValuesUpdate("FaceToZero",last_TopCards[i]);
                MessageCenter.SendMessage("Card",k);   
            }
        }
@@ -1387,15 +1387,15 @@ public class LevelControl : MonoBehaviour {
                 }
                 _List_award_item.Add(award_Item);
             }
-            float level =Random.Range(0,10000)/10000f;
+            float roll =Random.Range(0,10000)/10000f;
             int awardindex = 0;
-            if (level <= Maxlike) {
+            if (roll <= Maxlike) {
                 awardindex = Random.Range(0,4);
             }
-            if (level > Maxlike && level < Mediumlike+Maxlike) {
+            if (roll > Maxlike && roll < Mediumlike+Maxlike) {
                 awardindex = Random.Range(4,7);
             }               
-            if (level >= 1f-Minilike) {
+            if (roll >= 1f-Minilike) {
                 awardindex = 7;
             }   
             if (awardindex == 7) {
@@ -1403,7 +1403,7 @@ public class LevelControl : MonoBehaviour {
             }else {
                 awardbigbox =6;
             }
-            Debug.Log("awardindex="+awardindex+"seed="+level);
+            Debug.Log("awardindex="+awardindex+"seed="+roll);
             Award_item award_item2 = _List_award_item[awardindex];
             Singleton<Game>.Instance.PlayerData.SetItem(award_item2.item_id,award_item2.num);
             _List_award_item.RemoveAt(awardindex); //去除中间项
@@ -1423,9 +1423,9 @@ public class LevelControl : MonoBehaviour {
                 }
                 _List_award_item.Add(award_Item);
             }
-            float level =  Random.Range(0f,1f);
+            float roll =  Random.Range(0f,1f);
              int awardindex = 0;
-             if (level <= 0.75f) {
+             if (roll <= 0.75f) {
                  awardindex = Random.Range(0,3);
              }else{
                  awardindex = 3;

@@ -14,8 +14,8 @@ public class UILevel_Map : BaseUIForm {
 			MessageCenter.AddMsgListener ("Level_BG", delegate(KeyValuesUpdate p) {
 			// The sprite is loaded from "Art/Map/BG_" plus the value, e.g. 4 loads "Art/Map/BG_4".
 			string BGL="BG_"+p.Values.ToString();
-			string LogoPath=Const.LEVEL_BG+BGL;
-			transform.Find("BG").GetComponent<Image>().sprite=Resources.Load(LogoPath,typeof(Sprite)) as Sprite;
+			string BGPath=Const.LEVEL_BG+BGL;
+			transform.Find("BG").GetComponent<Image>().sprite=Resources.Load(BGPath,typeof(Sprite)) as Sprite;
 			
 		});
 	}

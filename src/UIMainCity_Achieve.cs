@@ -79,9 +79,9 @@ public class UIMainCity_Achieve : BaseUIForm
         int s = Singleton<Game>.Instance.PlayerData.AchieveStar;
         // The "level" field of rows 1001 and 1 sets the tier caps; above a cap the texts and
         // button stay as they were.
-        int starmax = Singleton<Game>.Instance.StaticData.Data_Achieve[1001].level;
-        int goldmax = Singleton<Game>.Instance.StaticData.Data_Achieve[1].level;
-        if (g <= starmax)
+        int goldmax = Singleton<Game>.Instance.StaticData.Data_Achieve[1001].level;
+        int starmax = Singleton<Game>.Instance.StaticData.Data_Achieve[1].level;
+        if (g <= goldmax)
         {
             Achievedata goldata = Singleton<Game>.Instance.StaticData.Data_Achieve[g + 1001];
             GoldNum.text = Singleton<Game>.Instance.PlayerData.GetLevelGoldBoxAll().ToString();
@@ -98,7 +98,7 @@ public class UIMainCity_Achieve : BaseUIForm
             }
 
         }
-        if(s<=goldmax)
+        if(s<=starmax)
         {
             Achievedata stardata = Singleton<Game>.Instance.StaticData.Data_Achieve[s + 1];
             StarNum.text = Singleton<Game>.Instance.PlayerData.GetLevelSartAll().ToString();
