@@ -71,26 +71,26 @@ public class StaticData : Singleton<StaticData>
             string[] datas = listdatas[i].Split('^');
             int index = 0;
 
-            leveldata card = new leveldata();
+            leveldata level = new leveldata();
 
-            card.id = int.Parse(datas[index++]);
-            card.bg = datas[index++];
-            card.level_Type = int.Parse(datas[index++]);
-            card.level_Tile = int.Parse(datas[index++]);
-            card.level_Award = int.Parse(datas[index++]);
-            card.Award_BOX_S = int.Parse(datas[index++]);
-            card.Award_BOX_M = int.Parse(datas[index++]);
-            card.Award_BOX_L = int.Parse(datas[index++]);
-            card.Star01= int.Parse(datas[index++]);
-            card.Star02 = int.Parse(datas[index++]);
-            card.Star03 = int.Parse(datas[index++]);
-            card.point_1 = int.Parse(datas[index++]);
-            card.color_1 = int.Parse(datas[index++]);
-            card.point_2 = int.Parse(datas[index++]);
-            card.color_2 = int.Parse(datas[index++]);
-            card.point_3 = int.Parse(datas[index++]);
-            card.color_3 = int.Parse(datas[index++]);
-            Data_level.Add(card.id, card);
+            level.id = int.Parse(datas[index++]);
+            level.bg = datas[index++];
+            level.level_Type = int.Parse(datas[index++]);
+            level.level_Tile = int.Parse(datas[index++]);
+            level.level_Award = int.Parse(datas[index++]);
+            level.Award_BOX_S = int.Parse(datas[index++]);
+            level.Award_BOX_M = int.Parse(datas[index++]);
+            level.Award_BOX_L = int.Parse(datas[index++]);
+            level.Star01= int.Parse(datas[index++]);
+            level.Star02 = int.Parse(datas[index++]);
+            level.Star03 = int.Parse(datas[index++]);
+            level.point_1 = int.Parse(datas[index++]);
+            level.color_1 = int.Parse(datas[index++]);
+            level.point_2 = int.Parse(datas[index++]);
+            level.color_2 = int.Parse(datas[index++]);
+            level.point_3 = int.Parse(datas[index++]);
+            level.color_3 = int.Parse(datas[index++]);
+            Data_level.Add(level.id, level);
         }
 
     }
@@ -104,24 +104,24 @@ public class StaticData : Singleton<StaticData>
             string[] datas = listdatas[i].Split('^');
             int index = 0;
 
-            Languagedata card = new Languagedata();
+            Languagedata language = new Languagedata();
 
             // Columns after the id are read in the fixed order cn, en, tw, es, de, fr, pt, kp, jp,
             // ru, ae, it, and that order must match the table.
-            card.id = int.Parse(datas[index++]);
-            card.cn = datas[index++];
-            card.en = datas[index++];
-            card.tw = datas[index++];
-            card.es = datas[index++];
-            card.de = datas[index++];
-            card.fr = datas[index++];
-            card.pt = datas[index++];
-            card.kp = datas[index++];
-            card.jp = datas[index++];
-            card.ru = datas[index++];
-            card.ae = datas[index++];
-            card.it = datas[index++];
-            Data_Language.Add(card.id, card);
+            language.id = int.Parse(datas[index++]);
+            language.cn = datas[index++];
+            language.en = datas[index++];
+            language.tw = datas[index++];
+            language.es = datas[index++];
+            language.de = datas[index++];
+            language.fr = datas[index++];
+            language.pt = datas[index++];
+            language.kp = datas[index++];
+            language.jp = datas[index++];
+            language.ru = datas[index++];
+            language.ae = datas[index++];
+            language.it = datas[index++];
+            Data_Language.Add(language.id, language);
         }
 
     }
@@ -134,11 +134,11 @@ public class StaticData : Singleton<StaticData>
             string[] datas = listdatas[i].Split('^');
             int index = 0;
 
-            Awarddata card = new Awarddata();
-            card.id = int.Parse(datas[index++]);
-            card.icon = int.Parse(datas[index++]);
-            card.tile = datas[index++];
-            card.type = datas[index++];
+            Awarddata award = new Awarddata();
+            award.id = int.Parse(datas[index++]);
+            award.icon = int.Parse(datas[index++]);
+            award.tile = datas[index++];
+            award.type = datas[index++];
 
             // After the four fixed columns, the rest of the row is read in triples of rand,
             // item_id and num; a triple whose rand is "0" is skipped, and a trailing part shorter
@@ -151,9 +151,9 @@ public class StaticData : Singleton<StaticData>
                 temp.rand = int.Parse(datas[j]);
                 temp.item_id = int.Parse(datas[j + 1]);
                 temp.num = int.Parse(datas[j + 2]);
-                card.List_Award_Item.Add(temp);
+                award.List_Award_Item.Add(temp);
             }
-            Data_Award.Add(card.id, card);
+            Data_Award.Add(award.id, award);
                     
         }
     }
