@@ -14,11 +14,11 @@ public class Audio : Singleton<Audio>
     public override void Awake()
     {
         base.Awake();
-        this.m_Music = base.gameObject.AddComponent<AudioSource>();
+        this.m_Music = gameObject.AddComponent<AudioSource>();
         this.m_Music.playOnAwake = false;
         this.m_Music.loop = true;
         this.m_Music.volume = Game.Instance.PlayerData.MusicVolume / 100f;
-        this.m_Sound = base.gameObject.AddComponent<AudioSource>();
+        this.m_Sound = gameObject.AddComponent<AudioSource>();
         this.m_Sound.volume = Game.Instance.PlayerData.SoundVolume / 100f;
     }
 
